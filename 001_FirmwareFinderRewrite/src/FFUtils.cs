@@ -7,7 +7,6 @@ using System.Net;
 using System.Reflection;
 using System.Text;
 using Newtonsoft.Json;
-using Titanium.Web.Proxy;
 
 namespace FirmwareFinderRewrite
 {

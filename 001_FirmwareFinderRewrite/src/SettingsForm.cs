@@ -9,7 +9,7 @@ namespace FirmwareFinderRewrite
         public SettingsForm()
         {
             InitializeComponent();
-            ldr.az.load_resources(this);
+            ldr.Localizer.load_resources(this);
         }
         private void SettingsForm_Load(object sender, EventArgs e)
         {
