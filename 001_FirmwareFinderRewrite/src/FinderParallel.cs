@@ -349,8 +349,11 @@ namespace FirmwareFinderRewrite
                 }));
 
 
-                int v = this.range.getFirstRangeInt(t_c);
-                int v_end = this.range.getLastRangeInt(t_c);
+                // Each entry's own slices: this.range holds only the last entry's by the time the
+                // workers start.
+                Range range = new Range(values.v_start, values.v_end, threadsCount);
+                int v = range.getFirstRangeInt(t_c);
+                int v_end = range.getLastRangeInt(t_c);
 
                 bool do_while_l1 = true;
 
@@ -791,6 +794,8 @@ namespace FirmwareFinderRewrite
             {
                 returnList.Add(fastStreamReader.ReadLine());
             }
+            // Closing hands the connection back; left open, it blocks later requests to the host.
+            fastStreamReader.Close();
 
             return returnList;
 

@@ -84,7 +84,7 @@ namespace FirmwareFinderRewrite
             var values = manage_search_checkedlistbox.CheckedItems.Cast<object>().Select(item => item.ToString()).ToList();
             // The constructor downloads and, for a large search, waits for every batch, while the
             // workers Invoke on this thread.
-            new Thread(() => new FinderParallel(threadsCount, Settings.Default.request_timeout, values)) { IsBackground = true }.Start();
+            new Thread(() => finderParallel = new FinderParallel(threadsCount, Settings.Default.request_timeout, values)) { IsBackground = true }.Start();
         }
 
         private void pause_button_Click(object sender, EventArgs e)

@@ -73,7 +73,8 @@ namespace FirmwareFinderRewrite
 
             int res = en1[c_thread - 1] + (end - en1[c_thread - 1]);
 
-            en1.Add(res);
+            // The last thread's slice ends at end, so the remainder of the division is searched.
+            en1[c_thread - 1] = res;
 
             List<string> rangelist = new List<string>();
             try
