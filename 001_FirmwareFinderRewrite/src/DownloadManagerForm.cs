@@ -210,6 +210,9 @@ namespace FirmwareFinderRewrite
                             fs.Write(buffer, 0, bytesRead);
                         }
                         fs.Close();
+                        // Closing hands the connection on to the next range; left open, only the
+                        // first two ranges of a host are ever fetched.
+                        str.Close();
                     }
                     catch (Exception e)
                     {

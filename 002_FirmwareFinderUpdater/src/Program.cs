@@ -37,7 +37,7 @@ namespace FirmwareFinderUpdater {
                             Console.WriteLine("::: Unpack Complete :::");
                         }
                     }
-                    Process.Start(process);
+                    Process.Start(args[0]);
                 }
                 catch (Exception) { }
             }).Start();
