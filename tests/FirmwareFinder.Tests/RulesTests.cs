@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Linq;
+using FirmwareFinderRewrite;
+using Xunit;
+using static FirmwareFinder.Tests.TestEnvironment;
+
+namespace FirmwareFinder.Tests
+{
+    public class RulesTests
+    {
+        static IEnumerable<int> Covered(FirmwareFinderRewrite.Range range, int threads)
+        {
+            return Enumerable.Range(0, threads).SelectMany(t => Enumerable.Range(range.getFirstRangeInt(t), Math.Max(1, range.getLastRangeInt(t) - range.getFirstRangeInt(t) + 1)));
+        }
+
+        [Fact]
+        public void Range_SlicesCoverTheWholeVRangeOnePerThread()
+        {
+            var even = new FirmwareFinderRewrite.Range(0, 100, 4);
+            Assert.Equal(new[] { "0-25", "26-50", "51-75", "76-100" }, even.rangeList.Take(4));
+            // A remainder and a range narrower than the thread count both reach the end.
+            Assert.Equal(Enumerable.Range(0, 104), Covered(new FirmwareFinderRewrite.Range(0, 103, 4), 4).Distinct().OrderBy(v => v));
+            Assert.Equal(Enumerable.Range(195, 16), Covered(new FirmwareFinderRewrite.Range(195, 210, 16), 16).Distinct().OrderBy(v => v));
+        }
+
+        [Fact]
+        public void ValuesForSearch_ReadsTheFourPairsAndRejectsAShortEntry()
+        {
+            var values = new ValuesForSearch("TST-L09|1001-1002|104-105|195-210|1-4");
+            Assert.Equal(new[] { 1001, 1002, 104, 105, 195, 210, 1, 4 }, new[] { values.g_big_start, values.g_big_end, values.g_small_start, values.g_small_end, values.v_start, values.v_end, values.f_start, values.f_end });
+            Assert.Throws<IndexOutOfRangeException>(() => new ValuesForSearch("TST-L09|1001-1002|104-105"));
+            Assert.Throws<FormatException>(() => new ValuesForSearch("TST-L09|a-1|1-1|1-1|1-1"));
+        }
+
+        [Fact]
+        public void FixAndroid8Model_RewritesOnlyAndroid8NamesMovingSpAndLog()
+        {
+            Assert.Equal("TST-L09C432B205 (8.0.0.205)", Utils.FixAndroid8Model("TST-L09 8.0.0.205(C432)"));
+            Assert.Equal("TST-L09C432B205-SP1log (8.0.0.205)", Utils.FixAndroid8Model("TST-L09 8.0.0.205(SP1C432)log"));
+            Assert.Equal("TST-L09 7.0.0.100(C432)", Utils.FixAndroid8Model("TST-L09 7.0.0.100(C432)"));
+        }
+
+        [Fact]
+        public void FFXml_ReadsTheSamplePackages()
+        {
+            StartStandIn();
+            var xml = new FFXml(10000);
+            string a = PhoneUrl + "v200/f1/full/", b = PhoneUrl + "v205/f2/full/";
+            Assert.Equal("TST-L09 8.0.0.205(C432)", xml.XmlGetModel(b + "changelog.xml"));
+            Assert.True(xml.XmlGetPointVersion(b + "changelog.xml"));
+            Assert.Equal("OTA", xml.XmlGetType(a + "changelog.xml", xml.XmlGetFullSizeAll(a + "changelog.xml")));
+            Assert.Equal("FullOTA-MF-PV", xml.XmlGetType(b + "changelog.xml", 2000000000));
+            Assert.Equal(new[] { "TST-L09", "TST-L29" }, xml.XmlGetFirmareVariants(a + "filelist.xml"));
+            Assert.Equal(new[] { a + "update.zip", a + "update.zip" }, xml.XmlGetPacakgesList(a + "filelist.xml"));
+            var changelog = xml.XmlGetChangelog(a + "changelog.xml").First();
+            Assert.Equal("en-us", changelog.language);
+            Assert.Equal("Improves system stability." + Environment.NewLine + Environment.NewLine + "Fixes a camera issue." + Environment.NewLine + Environment.NewLine, changelog.changelog);
+            Assert.True(xml.XmlCheckCorrect(a + "filelist.xml"));
+            Assert.False(xml.XmlCheckCorrect(PhoneUrl + "v1/f1/full/changelog.xml"));
+        }
+
+        [Fact]
+        public void FFSQLite_KeepsOneRowPerChangelogLink()
+        {
+            MainWindow();
+            var db = new FFSQLite();
+            db.SQLiteConnection();
+            string url = PhoneUrl + "v7/f1/full/changelog.xml";
+            Assert.False(db.SQLiteCheckDataExist(url));
+            db.SQLiteInsertData("TST-L09", "2026.01.01", "first", "OTA", 1, url, "", "", 1001, 104, 7, 1);
+            db.SQLiteInsertData("TST-L09", "2026.01.02", "second", "OTA", 2, url, "", "", 1001, 104, 7, 1);
+            Assert.True(db.SQLiteCheckDataExist(url));
+            using (var command = new SQLiteCommand("SELECT full_model FROM firmwareFinderDB WHERE link_changelog=@url", db.SqLiteConn))
+            {
+                command.Parameters.AddWithValue("@url", url);
+                using (var reader = command.ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal("first", reader["full_model"]);
+                    Assert.False(reader.Read());
+                }
+            }
+        }
+    }
+}
