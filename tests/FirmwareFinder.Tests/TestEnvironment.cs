@@ -72,7 +72,11 @@ namespace FirmwareFinder.Tests
                     RedirectStandardOutput = true
                 });
                 standIn.StandardOutput.ReadLine();
-                AppDomain.CurrentDomain.ProcessExit += (s, e) => standIn.Kill();
+                AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+                {
+                    standIn.Kill();
+                    try { Directory.Delete(Path.GetDirectoryName(WorkFolder), true); } catch (IOException) { }
+                };
                 Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
             }
         }
