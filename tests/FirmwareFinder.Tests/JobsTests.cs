@@ -12,6 +12,7 @@ using static FirmwareFinder.Tests.TestEnvironment;
 
 namespace FirmwareFinder.Tests
 {
+    [Collection("Program")]
     public class JobsTests
     {
         static SettingsForm OpenSettings()

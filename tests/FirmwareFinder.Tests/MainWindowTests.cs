@@ -8,6 +8,7 @@ using static FirmwareFinder.Tests.TestEnvironment;
 
 namespace FirmwareFinder.Tests
 {
+    [Collection("Program")]
     public class MainWindowTests
     {
         static object[] RowValues(DataGridViewRow row)

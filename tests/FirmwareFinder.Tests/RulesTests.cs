@@ -8,6 +8,7 @@ using static FirmwareFinder.Tests.TestEnvironment;
 
 namespace FirmwareFinder.Tests
 {
+    [Collection("Program")]
     public class RulesTests
     {
         static IEnumerable<int> Covered(FirmwareFinderRewrite.Range range, int threads)

@@ -9,10 +9,20 @@ using System.Windows.Forms;
 using FirmwareFinderRewrite;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace FirmwareFinder.Tests
 {
+    [CollectionDefinition("Program")]
+    public class ProgramCollection : ICollectionFixture<ProgramCollection.Cleanup>
+    {
+        public class Cleanup : IDisposable
+        {
+            public void Dispose()
+            {
+                TestEnvironment.Stop();
+            }
+        }
+    }
+
     /// <summary>
     /// One stand-in (stubs/server.py) and one main window for the whole run, as the programs use
     /// them: every web request goes through the stand-in as http_proxy, and the main window runs
@@ -72,13 +82,18 @@ namespace FirmwareFinder.Tests
                     RedirectStandardOutput = true
                 });
                 standIn.StandardOutput.ReadLine();
-                AppDomain.CurrentDomain.ProcessExit += (s, e) =>
-                {
-                    standIn.Kill();
-                    try { Directory.Delete(Path.GetDirectoryName(WorkFolder), true); } catch (IOException) { }
-                };
                 Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
             }
+        }
+
+        /// <summary>
+        /// After the last test: stops the stand-in and removes the run's folders.
+        /// </summary>
+        public static void Stop()
+        {
+            if (standIn != null && !standIn.HasExited)
+                standIn.Kill();
+            Directory.Delete(Path.GetDirectoryName(WorkFolder), true);
         }
 
         public static string Get(string url)
