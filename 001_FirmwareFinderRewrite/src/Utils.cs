@@ -173,6 +173,9 @@ namespace FirmwareFinderRewrite
                 StreamReader sr = new StreamReader(response.GetResponseStream());
 
                 Logger.i("Send Firmware Response :: " + sr.ReadToEnd());
+                // Closing hands the connection back; left open, only the first two found packages
+                // are ever posted.
+                sr.Close();
             }
             catch (Exception e)
             {
