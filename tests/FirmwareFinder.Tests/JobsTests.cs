@@ -112,12 +112,12 @@ namespace FirmwareFinder.Tests
             var form = OnUi(() => Application.OpenForms.OfType<DownloadManagerForm>().Last());
             OnUi(() =>
             {
-                form.download_manger_link_textbox.Text = PhoneUrl + "v200/f1/full/update.zip";
+                form.download_manger_link_textbox.Text = PhoneUrl + "v20200/f1/full/update.zip";
                 Find<Button>(form, "download_manger_download_button").PerformClick();
             });
-            Assert.StartsWith("/p3/s15/G1001/g104/v200/f1/full/update.zip", OnUi(() => Find<ListBox>(form, "download_manger_listbox").Items[0].ToString()));
+            Assert.StartsWith("/p3/s15/G1001/g104/v20200/f1/full/update.zip", OnUi(() => Find<ListBox>(form, "download_manger_listbox").Items[0].ToString()));
 
-            byte[] expected = File.ReadAllBytes(StubFile("v200/f1/full/update.zip"));
+            byte[] expected = File.ReadAllBytes(StubFile("v20200/f1/full/update.zip"));
             WaitFor(() =>
             {
                 try { return File.ReadAllBytes(target).SequenceEqual(expected); }

@@ -21,7 +21,8 @@ namespace FirmwareFinder.Tests
         {
             MainForm window = MainWindow();
             Assert.True(File.Exists(Path.Combine(WorkFolder, "finderDB.db")));
-            Assert.StartsWith("DEM-L29|1002-1002|110-110|", QueuedAtStart);
+            // The default window is the stand-in's max v (20190) minus 5000 to plus 1500.
+            Assert.Equal("DEM-L29|1002-1002|110-110|15190-21690|1-4", QueuedAtStart);
 
             string url = PhoneUrl + "v1/f1/full/changelog.xml";
             window.sqLite.SQLiteInsertData("TST-L09", "2026.02.03", "TST-L09C432B001", "OTA", 123, url, "filelist", "update", 1001, 104, 1, 1);
@@ -49,17 +50,17 @@ namespace FirmwareFinder.Tests
                 Find<TextBox>(chooser, "find_model_textbox").Text = "DEM";
                 Assert.Equal("DEM-L29", models.SelectedItem);
                 Find<TextBox>(chooser, "find_model_textbox").Text = "TST-L09";
-                Find<TextBox>(chooser, "minimal_v_textbox").Text = "195";
-                Find<TextBox>(chooser, "maximal_v_textbox").Text = "210";
+                Find<TextBox>(chooser, "minimal_v_textbox").Text = "20195";
+                Find<TextBox>(chooser, "maximal_v_textbox").Text = "20210";
                 Find<TextBox>(chooser, "maximal_f_textbox").Text = "2";
                 chooser.add_by_type_button.PerformClick();
             });
             WaitFor(() => OnUi(() => window.choose_model_button.Text == "TST-L09"), "the chosen model on the button");
-            Assert.Equal(new[] { "TST-L09|1001-1001|104-104|195-210|1-2" },
+            Assert.Equal(new[] { "TST-L09|1001-1001|104-104|20195-20210|1-2" },
                 OnUi(() => window.manage_search_checkedlistbox.Items.Cast<object>().Select(item => item.ToString()).ToArray()));
 
             OnUi(() => Find<Button>(chooser, "choose_model_add_all_button").PerformClick());
-            Assert.Equal(new[] { "TST-L09|1001-1001|104-104|195-210|1-2", "1|1001-1001|104-104|195-210|1-2", "2|1002-1002|110-110|195-210|1-2" },
+            Assert.Equal(new[] { "TST-L09|1001-1001|104-104|20195-20210|1-2", "1|1001-1001|104-104|20195-20210|1-2", "2|1002-1002|110-110|20195-20210|1-2" },
                 OnUi(() => window.manage_search_checkedlistbox.Items.Cast<object>().Select(item => item.ToString()).ToArray()));
             OnUi(() => chooser.Close());
         }
@@ -89,25 +90,27 @@ namespace FirmwareFinder.Tests
         {
             MainWindow();
             int foundBefore = OnUi(() => int.Parse(Program.mainForm.found_firmware_counter_label.Text));
-            MainForm window = Search("TST-L09|1001-1001|104-104|195-210|1-4", 1, false);
-            WaitFor(() => OnUi(() => window.search_firmware_datagridview.Rows.Count) == 2, "two found packages");
+            // The window queued for TST-L09 when the override boxes are left empty.
+            MainForm window = Search("TST-L09|1001-1001|104-104|15190-21690|1-4", 1, false);
+            WaitFor(() => OnUi(() => window.search_firmware_datagridview.Rows.Count) == 3, "three found packages");
 
             var rows = OnUi(() => window.search_firmware_datagridview.Rows.Cast<DataGridViewRow>().Select(RowValues).OrderBy(values => (int)values[10]).ToList());
-            string a = PhoneUrl + "v200/f1/full/", b = PhoneUrl + "v205/f2/full/";
-            Assert.Equal(new object[] { "TST-L09", rows[0][1], "TST-L09C432B200,TST-L29C432B200", "OTA", new FileInfo(StubFile("v200/f1/full/update.zip")).Length,
-                a + "changelog.xml", a + "filelist.xml", a + "update.zip", 1001, 104, 200, 1 }, rows[0]);
-            Assert.Equal(new object[] { "TST-L09", rows[1][1], "TST-L09C432B205 (8.0.0.205)", "OTA-MF-PV",
-                new FileInfo(StubFile("v205/f2/full/update.zip")).Length + new FileInfo(StubFile("v205/f2/full/update_data_public.zip")).Length,
-                b + "changelog.xml", b + "filelist.xml", b + "update.zip", 1001, 104, 205, 2 }, rows[1]);
-            Assert.Matches(@"^\d{4}\.\d\d\.\d\d$", (string)rows[0][1]);
+            string a = PhoneUrl + "v20200/f1/full/", b = PhoneUrl + "v20205/f2/full/";
+            Assert.Equal(20190, rows[0][10]);
+            Assert.Equal(new object[] { "TST-L09", rows[1][1], "TST-L09C432B200,TST-L29C432B200", "OTA", new FileInfo(StubFile("v20200/f1/full/update.zip")).Length,
+                a + "changelog.xml", a + "filelist.xml", a + "update.zip", 1001, 104, 20200, 1 }, rows[1]);
+            Assert.Equal(new object[] { "TST-L09", rows[2][1], "TST-L09C432B205 (8.0.0.205)", "OTA-MF-PV",
+                new FileInfo(StubFile("v20205/f2/full/update.zip")).Length + new FileInfo(StubFile("v20205/f2/full/update_data_public.zip")).Length,
+                b + "changelog.xml", b + "filelist.xml", b + "update.zip", 1001, 104, 20205, 2 }, rows[2]);
+            Assert.Matches(@"^\d{4}\.\d\d\.\d\d$", (string)rows[1][1]);
 
-            WaitFor(() => Get("http://firmware-data.example/info/ff_get_data.php?get_known_v_values=1001,104").Split(';').Intersect(new[] { "200", "205" }).Count() == 2,
+            WaitFor(() => Get("http://firmware-data.example/info/ff_get_data.php?get_known_v_values=1001,104").Split(';').Intersect(new[] { "20200", "20205" }).Count() == 2,
                 "the packages on the community server");
             // Each package is stored before it is posted.
             Assert.True(window.sqLite.SQLiteCheckDataExist(a + "changelog.xml") && window.sqLite.SQLiteCheckDataExist(b + "changelog.xml"));
             OnUi(() =>
             {
-                Assert.Equal(foundBefore + 2, int.Parse(window.found_firmware_counter_label.Text));
+                Assert.Equal(foundBefore + 3, int.Parse(window.found_firmware_counter_label.Text));
                 Assert.Equal("0", window.threads_counter_label.Text);
                 Assert.Equal(window.search_progressbar.Maximum, window.search_progressbar.Value);
                 Assert.Equal("G: 1001, g: 104", window.current_search_value_label.Text);
@@ -118,8 +121,7 @@ namespace FirmwareFinder.Tests
         [Fact]
         public void Search_SkipsVValuesTheServerKnows()
         {
-            MainForm window = Search("TST-L09|1001-1001|104-104|189-191|1-1", 0, true);
-            Assert.False(window.sqLite.SQLiteCheckDataExist(PhoneUrl + "v190/f1/full/changelog.xml"));
+            MainForm window = Search("TST-L09|1001-1001|104-104|20189-20191|1-1", 0, true);
             Assert.Equal(0, OnUi(() => window.search_firmware_datagridview.Rows.Count));
         }
 

@@ -48,7 +48,7 @@ namespace FirmwareFinder.Tests
         {
             StartStandIn();
             var xml = new FFXml(10000);
-            string a = PhoneUrl + "v200/f1/full/", b = PhoneUrl + "v205/f2/full/";
+            string a = PhoneUrl + "v20200/f1/full/", b = PhoneUrl + "v20205/f2/full/";
             Assert.Equal("TST-L09 8.0.0.205(C432)", xml.XmlGetModel(b + "changelog.xml"));
             Assert.True(xml.XmlGetPointVersion(b + "changelog.xml"));
             Assert.Equal("OTA", xml.XmlGetType(a + "changelog.xml", xml.XmlGetFullSizeAll(a + "changelog.xml")));
