@@ -312,7 +312,7 @@ namespace FirmwareFinderRewrite
                             // The thread name records the G and g pair. thread_controller shows it
                             // as the current search value.
                             ThreadHolder threadHolder = new ThreadHolder(String.Format("G: {0}, g: {1}", g_big_start, g_small_start_thread),
-                                skip_knwon_v_f, known_v_list, values, t_c1, g_big_start_thread1, g_small_start_thread1);
+                                skip_knwon_v_f, known_v_list, values, range, t_c1, g_big_start_thread1, g_small_start_thread1);
                             threadHolderList.Add(threadHolder);
                         }
 
@@ -339,7 +339,7 @@ namespace FirmwareFinderRewrite
         /// counted as f_end iterations and skipped. A failed request is logged, and the worker
         /// moves on to the next f.
         /// </summary>
-        private Thread createThread(bool skip_knwon_v_f, List<string>known_v_list, ValuesForSearch values, int t_c, int g_big_start_thread, int g_small_start_thread)
+        private Thread createThread(bool skip_knwon_v_f, List<string>known_v_list, ValuesForSearch values, Range range, int t_c, int g_big_start_thread, int g_small_start_thread)
         {
             return new Thread(new ThreadStart(() => {
 
@@ -349,9 +349,6 @@ namespace FirmwareFinderRewrite
                 }));
 
 
-                // Each entry's own slices: this.range holds only the last entry's by the time the
-                // workers start.
-                Range range = new Range(values.v_start, values.v_end, threadsCount);
                 int v = range.getFirstRangeInt(t_c);
                 int v_end = range.getLastRangeInt(t_c);
 
@@ -412,7 +409,7 @@ namespace FirmwareFinderRewrite
                 {
                     // threadList[i] assumes threadList and threadHolderList line up index for
                     // index, so threadList must start empty here.
-                    this.threadList.Add(createThread(threadHolderList[i].skip_knwon_v_f, threadHolderList[i].known_v_list, threadHolderList[i].values, threadHolderList[i].t_c, threadHolderList[i].g_big_start_thread, threadHolderList[i].g_small_start_thread));
+                    this.threadList.Add(createThread(threadHolderList[i].skip_knwon_v_f, threadHolderList[i].known_v_list, threadHolderList[i].values, threadHolderList[i].range, threadHolderList[i].t_c, threadHolderList[i].g_big_start_thread, threadHolderList[i].g_small_start_thread));
                     this.threadList[i].Name = threadHolderList[i].threadName;
                     this.threadList[i].Start();
                     current_search_value_change = threadList[i].Name;
@@ -437,7 +434,7 @@ namespace FirmwareFinderRewrite
                             if (isalive_thread_counter < this.threadsCount && i != (this.threadHolderList.Count - 1))
                             {
                                 i++;
-                                this.threadList.Add(createThread(threadHolderList[i].skip_knwon_v_f, threadHolderList[i].known_v_list, threadHolderList[i].values, threadHolderList[i].t_c, threadHolderList[i].g_big_start_thread, threadHolderList[i].g_small_start_thread));
+                                this.threadList.Add(createThread(threadHolderList[i].skip_knwon_v_f, threadHolderList[i].known_v_list, threadHolderList[i].values, threadHolderList[i].range, threadHolderList[i].t_c, threadHolderList[i].g_big_start_thread, threadHolderList[i].g_small_start_thread));
                                 this.threadList[i].Name = threadHolderList[i].threadName;
                                 this.threadList[i].Start();
                                 current_search_value_change = threadList[i].Name;
