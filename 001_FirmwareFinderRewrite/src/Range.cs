@@ -26,13 +26,13 @@ namespace FirmwareFinderRewrite
 
         public int getFirstRangeInt(int rangeId)
         {
-            if (rangeList.Count < rangeId) { return 0; }
+            if (rangeList.Count <= rangeId) { return 0; }
             return Int32.Parse(rangeList[rangeId].Split('-')[0]);
         }
 
         public int getLastRangeInt(int rangeId)
         {
-            if (rangeList.Count < rangeId) { return 0; }
+            if (rangeList.Count <= rangeId) { return 0; }
             return Int32.Parse(rangeList[rangeId].Split('-')[1]);
         }
 
@@ -56,14 +56,12 @@ namespace FirmwareFinderRewrite
 
             try
             {
-                for (int i = 1; i <= c_thread; i++)
+                for (int i = 1; i < c_thread; i++)
                 {
                     st1.Add(en1[i - 1] + 1);
                     en1.Add(en1[i - 1] + p_thread);
 
                 }
-                st1.Add(en1[en1.Count] + 1);
-                en1.Add(en1[en1.Count] + p_thread);
             }
             catch (Exception e)
             {
@@ -79,8 +77,8 @@ namespace FirmwareFinderRewrite
             List<string> rangelist = new List<string>();
             try
             {
-                // Produces c_thread + 1 entries, indices 0 to c_thread.
-                for (int i = 0; i <= c_thread; i++)
+                // Produces c_thread entries, indices 0 to c_thread - 1.
+                for (int i = 0; i < c_thread; i++)
                 {
                     string temp = st1[i] + "-" + en1[i];
                     rangelist.Add(temp);

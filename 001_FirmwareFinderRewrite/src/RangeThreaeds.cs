@@ -9,12 +9,12 @@ namespace FirmwareFinderRewrite
     /// </summary>
     public class RangeThreaeds
     {
-        private int startBytes;
-        private int endBytes;
+        private long startBytes;
+        private long endBytes;
         private int threadsCount;
         public List<string> rangeList = new List<string>();
 
-        public RangeThreaeds(int startBytes, int endBytes, int threadsCount)
+        public RangeThreaeds(long startBytes, long endBytes, int threadsCount)
         {
             this.startBytes = startBytes;
             this.endBytes = endBytes;
@@ -32,32 +32,32 @@ namespace FirmwareFinderRewrite
         /// Ids past the end give 0 rather than throwing, so callers cannot tell an out-of-range id
         /// from a range that really starts at 0.
         /// </summary>
-        public int GetFirstRangeInt(int rangeId)
+        public long GetFirstRangeInt(int rangeId)
         {
             if (rangeList.Count <= rangeId)
                 return 0;
-            return Int32.Parse(rangeList[rangeId].Split('-')[0]);
+            return Int64.Parse(rangeList[rangeId].Split('-')[0]);
         }
-        public int GetLastRangeInt(int rangeId)
+        public long GetLastRangeInt(int rangeId)
         {
             if (rangeList.Count <= rangeId)
                 return 0;
-            return Int32.Parse(rangeList[rangeId].Split('-')[1]);
+            return Int64.Parse(rangeList[rangeId].Split('-')[1]);
         }
 
 
         /// <summary>
-        /// Chunk size is endBytes / threadsCount, not the span from startBytes. Example: 0 to 100
-        /// with 3 threads gives 0-33, 34-66, 67-100; the last chunk takes the remainder.
+        /// Chunk size is the span from startBytes over threadsCount. Example: 0 to 100 with 3
+        /// threads gives 0-33, 34-66, 67-100; the last chunk takes the remainder.
         /// </summary>
-        private List<string> GetThreadsDiapason(int startBytes, int endBytes, int threadsCount)
+        private List<string> GetThreadsDiapason(long startBytes, long endBytes, int threadsCount)
         {
             // threadsCount of 0 throws DivideByZeroException here, before any catch block.
-            int count1 = endBytes / threadsCount;
-            List<int> list1 = new List<int>();
-            List<int> list2 = new List<int>();
+            long count1 = (endBytes - startBytes) / threadsCount;
+            List<long> list1 = new List<long>();
+            List<long> list2 = new List<long>();
             list1.Add(startBytes);
-            list2.Add(count1);
+            list2.Add(startBytes + count1);
             try
             {
                 for (int index = 1; index < threadsCount; ++index)
@@ -71,7 +71,7 @@ namespace FirmwareFinderRewrite
             }
             // Pushes the last chunk's end out to exactly endBytes, since integer division can
             // leave a remainder uncovered.
-            int num = list2[threadsCount - 1] + (endBytes - list2[threadsCount - 1]);
+            long num = list2[threadsCount - 1] + (endBytes - list2[threadsCount - 1]);
             list2[threadsCount - 1] = num;
             List<string> stringList = new List<string>();
             try
