@@ -37,7 +37,7 @@ namespace FirmwareFinderRewrite
 
         private int threadsCounter;
         /// <summary>
-        /// Shared by every worker thread and incremented without locking. It feeds both the
+        /// Shared by every worker thread and incremented through Interlocked. It feeds both the
         /// iteration label and the progress bar value.
         /// </summary>
         private long itterationCounter;
@@ -118,7 +118,8 @@ namespace FirmwareFinderRewrite
 
         /// <summary>
         /// Builds one thread per Range slice for every (G, g) pair and stores them in threadList
-        /// without starting them, then hands control to thread_controller.
+        /// without starting them, then hands control to thread_controller_large, which runs
+        /// threadList.
         /// </summary>
         public void RunSearch()
         {
@@ -133,11 +134,12 @@ namespace FirmwareFinderRewrite
             {
 
                 bool do_while_l2 = true;
+                // Set once per G, so the g loop below moves on and ends.
+                int g_small_start_thread = this.gSmallStart;
+                int g_small_end_thread = this.gSmallEnd;
 
                 while (do_while_l2)
                 {
-                    int g_small_start_thread = this.gSmallStart;
-                    int g_small_end_thread = this.gSmallEnd;
 
                     for (int t_c = 0; t_c <= this.threadsCount - 1; t_c++)
                     {
@@ -170,7 +172,7 @@ namespace FirmwareFinderRewrite
                             {
                                 for (int f = this.fStart; f <= this.fEnd; f++)
                                 {
-                                    itterationCounter++;
+                                    Interlocked.Increment(ref itterationCounter);
 
                                     string url = String.Format("http://update.hicloud.com:8180/TDS/data/files/p3/s15/G{0}/g{1}/v{2}/f{3}/full/changelog.xml", g_big_start_thread1, g_small_start_thread1, v, f);
                                     Task<bool> wu = check_url_allow(url);    
@@ -205,7 +207,7 @@ namespace FirmwareFinderRewrite
 
                 if (g_big_start_thread > g_big_end_thread) { do_while_l1 = false; }
             }
-            thread_controller();
+            thread_controller_large();
         }
 
         /// <summary>
@@ -261,17 +263,17 @@ namespace FirmwareFinderRewrite
                 string[] temp1 = split[3].Split('-');
                 string[] temp_f = split[4].Split('-');
 
-                // G-span factor: 1 when the g field is a single value, otherwise end minus start.
-                // For example, "3-7" gives 4.
+                // G-span factor: 1 when the g field is a single value, otherwise the count of values
+                // from start to end. For example, "3-7" gives 5.
                 int itterations = 1;
 
-                if (!temp[0].Equals(temp[1])) { itterations = int.Parse(temp[1]) - int.Parse(temp[0]); }
+                if (!temp[0].Equals(temp[1])) { itterations = int.Parse(temp[1]) - int.Parse(temp[0]) + 1; }
 
-                // The estimate is the G-span factor times f_end times (the last slice end minus
-                // v_start). For example, g span 4, f end 10, slice end 500 and v start 300 give 4
-                // * 10 * 200 = 8000. It accumulates across entries and becomes the progress bar
-                // maximum.
-                maxItterations += itterations *   (int.Parse(temp_f[1]) * (range.getLastRangeInt(range.rangeList.Count - 1) - int.Parse(temp1[0])));
+                // The estimate is the G-span factor times f_end times the count of v values from
+                // v_start to the last slice end. For example, g span 5, f end 10, v start 300 and
+                // slice end 499 give 5 * 10 * 200 = 10000. It accumulates across entries and becomes
+                // the progress bar maximum.
+                maxItterations += itterations *   (int.Parse(temp_f[1]) * (range.getLastRangeInt(range.rangeList.Count - 1) - int.Parse(temp1[0]) + 1));
 
                 Logger.i("Max itteration : " + maxItterations.ToString());
                 Program.mainForm.search_progressbar.Invoke(new Action(() => 
@@ -295,11 +297,12 @@ namespace FirmwareFinderRewrite
                 {
 
                     bool do_while_l2 = true;
+                    // Set once per G, so the g loop below moves on and ends.
+                    int g_small_start_thread = values.g_small_start;
+                    int g_small_end_thread = values.g_small_end;
 
                     while (do_while_l2)
                     {
-                        int g_small_start_thread = values.g_small_start;
-                        int g_small_end_thread = values.g_small_end;
 
                         for (int t_c = 0; t_c <= this.threadsCount - 1; t_c++)
                         {
@@ -362,11 +365,11 @@ namespace FirmwareFinderRewrite
                         // v are not requested.
                         if (skip_knwon_v_f && known_v_list.Contains(v.ToString()))
                         {
-                            itterationCounter += values.f_end;
+                            Interlocked.Add(ref itterationCounter, values.f_end);
                             break;
                         }
 
-                        itterationCounter++;
+                        Interlocked.Increment(ref itterationCounter);
 
                         try
                         {
@@ -398,7 +401,8 @@ namespace FirmwareFinderRewrite
         /// <summary>
         /// Runs on its own thread so the UI stays responsive. It starts the first threadsCount
         /// holders, then polls every 50 ms and starts one more holder each time fewer than
-        /// threadsCount workers are alive. The loop ends when no worker is alive.
+        /// threadsCount workers are alive. The loop ends when no holder is left to start and no
+        /// worker is alive.
         /// </summary>
         private void thread_controller()
         {
@@ -439,8 +443,7 @@ namespace FirmwareFinderRewrite
                                 this.threadList[i].Start();
                                 current_search_value_change = threadList[i].Name;
                             }
-
-                            if (isalive_thread_counter == 0) { do_while_l1 = false; }
+                            else if (isalive_thread_counter == 0) { do_while_l1 = false; }
 
                             Program.mainForm.itteration_counter_label.Invoke(new Action(() =>
                             {
@@ -494,26 +497,32 @@ namespace FirmwareFinderRewrite
                     Logger.e(e.Message);
                 }
 
-                // This assignment is made off the UI thread.
-                Program.mainForm.start_button.Image = Resources.start;
+                Program.mainForm.start_button.Invoke(new Action(() => { Program.mainForm.start_button.Image = Resources.start; }));
                 DoWorkMainSetterGetter = false;
             })).Start();
         }
 
         /// <summary>
-        /// Starts every queued thread 50 ms apart and then busy-waits without sleeping until none
-        /// is alive. The count starts at -1, so -1 means zero alive. The list is cleared afterwards
-        /// so the next (G, g) batch starts fresh.
+        /// Turns the (G, g) batch's holders into threads, starts every queued thread 50 ms apart
+        /// and then busy-waits without sleeping until none is alive. The count starts at -1, so -1
+        /// means zero alive. Both lists are cleared afterwards so the next batch starts fresh.
         /// </summary>
         private void thread_controller_large()
         {
             Logger.i("thread_controller_large");
+            foreach (ThreadHolder holder in this.threadHolderList)
+            {
+                Thread holderThread = createThread(holder.skip_knwon_v_f, holder.known_v_list, holder.values, holder.range, holder.t_c, holder.g_big_start_thread, holder.g_small_start_thread);
+                holderThread.Name = holder.threadName;
+                this.threadList.Add(holderThread);
+            }
+            this.threadHolderList.Clear();
             foreach (Thread thread in this.threadList)
             {
                 thread.Start();
                 Thread.Sleep(50);
             }
-            current_search_value_change = threadList[1].Name;
+            current_search_value_change = threadList[0].Name;
 
             bool haveLivingThread = true;
             while (haveLivingThread)
@@ -605,7 +614,9 @@ namespace FirmwareFinderRewrite
                     List<string> vFList = ffXml.XmlGetFirmareVariants(url_for_mod + "filelist.xml");
 
                     string v_c = String.Empty;
-                    for (int i = 0; i < vFList.Count; i++)
+                    // With no firmware name there is nothing to expand, and the check below
+                    // drops the package.
+                    for (int i = 0; defaultFirmware != null && i < vFList.Count; i++)
                     {
                         // An LX or LA placeholder followed by a digit is replaced with each
                         // variant's suffix after the '-'. A single trailing capital letter on the
@@ -732,12 +743,14 @@ namespace FirmwareFinderRewrite
         }
 
         /// <summary>
-        /// Sends a HEAD request. 200 returns true and 404 returns false. Any other status repeats
-        /// the request only while repeatedRequests is true, and otherwise ends with false.
+        /// Sends a HEAD request. 200 returns true and 404 returns false. Any other status or a
+        /// failed request repeats the request only while repeatedRequests is true, up to 10
+        /// attempts, and otherwise ends with false.
         /// </summary>
         private async Task<bool> check_url_allow(string url)
         {
             bool doWork = repeatedRequests;
+            int attemptsCount = 10;
 
             do
             {
@@ -771,9 +784,14 @@ namespace FirmwareFinderRewrite
                         }
                     }
                 }
-                catch (WebException e)
+                catch (Exception e)
                 {
                     Logger.e(e.Message);
+                }
+                attemptsCount--;
+                if (attemptsCount <= 0)
+                {
+                    doWork = false;
                 }
             }
             while (doWork);
@@ -785,14 +803,15 @@ namespace FirmwareFinderRewrite
         {
             List<string> returnList = new List<string>();
 
-            StreamReader fastStreamReader = new StreamReader(Utils.GetWebClient().OpenRead(new Uri("http://firmware-data.example/projects/hwff/models.list")));
-
-            while (!fastStreamReader.EndOfStream)
-            {
-                returnList.Add(fastStreamReader.ReadLine());
-            }
             // Closing hands the connection back; left open, it blocks later requests to the host.
-            fastStreamReader.Close();
+            using (WebClient wc = Utils.GetWebClient())
+            using (StreamReader fastStreamReader = new StreamReader(wc.OpenRead(new Uri("http://firmware-data.example/projects/hwff/models.list"))))
+            {
+                while (!fastStreamReader.EndOfStream)
+                {
+                    returnList.Add(fastStreamReader.ReadLine());
+                }
+            }
 
             return returnList;
 
