@@ -90,10 +90,9 @@ namespace FirmwareFinderRewrite
         }
 
         /// <summary>
-        /// Takes the text between the first TCPU component prefix and the last "\"/&gt;" in the
-        /// whole document. If the prefix is missing, IndexOf returns -1 and Substring throws. With
-        /// repeat enabled, this catch does not clear the flag, so a persistent failure keeps
-        /// requesting without end.
+        /// Takes the text between the first TCPU component prefix and the next "\"/&gt;" after it.
+        /// If the prefix is missing, IndexOf returns -1 and Substring throws. As in the other
+        /// lookups, the catch clears the repeat flag, so a failure ends the loop with null.
         /// </summary>
         public string GetModelFromString(string url)
         {
@@ -111,9 +110,9 @@ namespace FirmwareFinderRewrite
 
                         var Text = reader.ReadToEnd();
                         var Start_Pos = Text.IndexOf(Pattern_Start);
-                        // Example: prefix at 10, prefix length 33, last "\"/>" at 50 gives length
+                        // Example: prefix at 10, prefix length 33, next "\"/>" at 50 gives length
                         // 41, so Substring(43, 7) returns the characters between the quotes.
-                        var Pos_Length = (Text.LastIndexOf(Pattern_End) - Start_Pos + 1);
+                        var Pos_Length = (Text.IndexOf(Pattern_End, Start_Pos + Pattern_Start.Length) - Start_Pos + 1);
 
                         var model = Text.Substring(Start_Pos + Pattern_Start.Length, Pos_Length - Pattern_Start.Length - 1);
                         repeat = false;
@@ -124,6 +123,7 @@ namespace FirmwareFinderRewrite
                 catch (Exception e)
                 {
                     Logger.e(e.Message);
+                    repeat = false;
                 }
             }
             while (repeat);
@@ -315,9 +315,10 @@ namespace FirmwareFinderRewrite
         }
 
         /// <summary>
-        /// Returns the first line containing "&lt;size&gt;", with the tags removed. Uppercase tags
-        /// pass the lowercase check but are not stripped, so long.Parse throws. Surrounding
-        /// whitespace is allowed by long.Parse. With repeat on, a persistent failure loops forever.
+        /// Returns the first line containing "&lt;size&gt;", with the tags removed, or 0 when no line
+        /// has one. Uppercase tags pass the lowercase check but are not stripped, so long.Parse
+        /// throws. Surrounding whitespace is allowed by long.Parse. A failure clears the repeat
+        /// flag and gives 0.
         /// </summary>
         private long GetFullSizeFromString(string url)
         {
@@ -340,11 +341,13 @@ namespace FirmwareFinderRewrite
                                 return size;
                             }
                         }
+                        repeat = false;
                     }                        
                 }
                 catch (Exception e)
                 {
                     Logger.e(e.Message);
+                    repeat = false;
                 }
 
             }
@@ -503,8 +506,9 @@ namespace FirmwareFinderRewrite
 
         /// <summary>
         /// Builds a download URL for each vendorInfo element by replacing filelist.xml with
-        /// subpath/package. A missing subpath attribute throws, which stops the scan and returns
-        /// the URLs collected so far.
+        /// subpath/package; an end tag, which has no attributes, is passed over. A missing subpath
+        /// attribute counts as an empty one. An error is logged and the URLs collected so far are
+        /// returned.
         /// </summary>
         public List<string> XmlGetPacakgesList(string url)
         {
@@ -518,9 +522,9 @@ namespace FirmwareFinderRewrite
                     reader.XmlResolver = null;
                     while (reader.Read())
                     {
-                        if (reader.Name.ToLower().Equals("vendorinfo"))
+                        if (reader.Name.ToLower().Equals("vendorinfo") && reader.HasAttributes)
                         {
-                            string path = reader.GetAttribute("subpath");
+                            string path = reader.GetAttribute("subpath") ?? "";
                             if (!path.Equals(""))
                             {
                                 path += "/";
@@ -546,7 +550,7 @@ namespace FirmwareFinderRewrite
                     return result;
                 }
             }
-            catch (Exception) { }
+            catch (Exception e) { Logger.e(e.Message); }
 
             return result;
         }
@@ -638,8 +642,8 @@ namespace FirmwareFinderRewrite
 
         /// <summary>
         /// Uses the HTTP Last-Modified header, which HttpWebResponse gives in local time, formatted
-        /// as yyyy.MM.dd by padding single digits with a zero, e.g. 2019.03.07. With repeat on,
-        /// failures retry with no limit.
+        /// as yyyy.MM.dd by padding single digits with a zero, e.g. 2019.03.07. As in the other
+        /// lookups, a failure clears the repeat flag and gives null.
         /// </summary>
         public string GetLastModified(string url)
         {
@@ -679,6 +683,7 @@ namespace FirmwareFinderRewrite
                 catch (Exception e)
                 {
                     Logger.e(e.Message);
+                    repeat = false;
                 }
 
             }

@@ -11,7 +11,7 @@ namespace FirmwareFinderRewrite.Finder
         /// Settings shared by all threads: with repeats off, only one attempt is made.
         /// </summary>
         private static bool repeatedRequests = true;
-        private static int requestTimeout = 1 * 1000;
+        private static int requestTimeout = 1;
 
         public static void SetRepeatedRequests(bool repeat)
         {
@@ -28,20 +28,20 @@ namespace FirmwareFinderRewrite.Finder
 
         /// <summary>
         /// Sends a HEAD request so the package is not downloaded. Returns true only on 200 OK and
-        /// false on 404. Any other status is retried when repeats are on, and ends as false after
-        /// one try when they are off.
+        /// false on 404. Any other status or a failed request is retried when repeats are on, up to
+        /// 10 attempts, and ends as false after one try when they are off.
         /// </summary>
         public static async Task<bool> CheckURLAccess(string url)
         {
             bool doWork = repeatedRequests;
+            int attemptsCount = 10;
             do
             {
                 try
                 {
                     using (var client = new HttpClient())
                     {
-                        // Converts seconds to milliseconds. The default of 1000 therefore gives
-                        // 1000 seconds.
+                        // Converts seconds to milliseconds; the default is one second.
                         client.Timeout = TimeSpan.FromMilliseconds(requestTimeout * 1000);
                         using (var request = new HttpRequestMessage(HttpMethod.Head, new Uri(url)))
                         using (var response = await client.SendAsync(request))
@@ -59,9 +59,14 @@ namespace FirmwareFinderRewrite.Finder
                         }
                     }
                 }
-                catch (WebException wex)
+                catch (Exception wex)
                 {
                     Logger.e(wex.Message);
+                }
+                attemptsCount--;
+                if (attemptsCount <= 0)
+                {
+                    doWork = false;
                 }
             } while (doWork);
             return false;

@@ -16,7 +16,7 @@ namespace FirmwareFinderRewrite.Finder
     class XmlHelper
     {
         private static bool repeatedRequests = true;
-        private static int requestTimeout = 1 * 1000;
+        private static int requestTimeout = 1;
 
         public static void SetRepeatedRequests(bool repeat)
         {
@@ -355,12 +355,11 @@ namespace FirmwareFinderRewrite.Finder
                         size = ((size / counter) * 2);
                     }
 
-                    size = 0;
                     if (size == 0)
                     {
                         // Reads the first line containing <size> and parses it with the tags
-                        // stripped. Anything else left on that line, such as indentation, makes
-                        // long.Parse throw and ends in the catch returning 0.
+                        // stripped. Surrounding whitespace is allowed by long.Parse; anything
+                        // else left on that line makes it throw and ends in the catch returning 0.
                         string[] lines = xmlString.Split('\n');
                         foreach (string line in lines)
                         {
@@ -506,18 +505,20 @@ namespace FirmwareFinderRewrite.Finder
 
         /// <summary>
         /// Returns the Last-Modified date as year.MM.dd with month and day padded to two digits,
-        /// e.g. month 3 becomes "03". When repeats are on, it retries until a response arrives.
+        /// e.g. month 3 becomes "03". When repeats are on, it retries until a response arrives, at
+        /// most 10 attempts.
         /// </summary>
         private static string GetLastModifiedDate(string url)
         {
             bool doWork = repeatedRequests;
+            int attemptsCount = 10;
             do
             {
                 try
                 {
                     HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url);
-                    // Unlike the other requests, this timeout is not multiplied by 1000.
-                    request.Timeout = requestTimeout;
+                    // Seconds, multiplied by 1000 as in the other requests.
+                    request.Timeout = requestTimeout * 1000;
 
                     using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                     {
@@ -550,6 +551,11 @@ namespace FirmwareFinderRewrite.Finder
                 catch (Exception e)
                 {
                     Logger.e(e.Message);
+                }
+                attemptsCount--;
+                if (attemptsCount <= 0)
+                {
+                    doWork = false;
                 }
             }
             while (doWork);
