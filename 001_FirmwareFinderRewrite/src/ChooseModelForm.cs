@@ -250,10 +250,13 @@ namespace FirmwareFinderRewrite
         {
             var loadModelsThread = new Thread(() =>
             {
-                // Runs on a worker thread, so the server reply must parse as an int; a null from
-                // GetVMax makes int.Parse throw and ends the thread, leaving the list empty.
-                maxV = int.Parse(GetVMax());
+                // Runs on a worker thread, so a reply that is not an int, or a null from GetVMax or
+                // GetKnownFolders, ends the thread here and leaves the list empty.
+                if (!int.TryParse(GetVMax(), out maxV))
+                    return;
                 modelsList = Utils.GetKnownFolders();
+                if (modelsList == null)
+                    return;
                 var models = new System.Collections.Generic.List<string>();
                 foreach (var folder in modelsList)
                 {
@@ -288,8 +291,11 @@ namespace FirmwareFinderRewrite
         {
             var loadModelsThread = new Thread(() =>
             {
-                maxV = int.Parse(GetVMax());
+                if (!int.TryParse(GetVMax(), out maxV))
+                    return;
                 modelsList = Utils.GetKnownFolders();
+                if (modelsList == null)
+                    return;
                 var models = new System.Collections.Generic.List<string>();
                 foreach (var folder in modelsList)
                 {
@@ -309,24 +315,32 @@ namespace FirmwareFinderRewrite
 
         private void SendModelToManager(string modelForLoad, string[] modelsArray)
         {
-            var thread = new Thread(() =>
+            // Default v window is 5000 below to 1500 above the server maximum; with a maximum
+            // of 20000 that gives 15000-21500. Non-empty boxes override either end.
+            var minV = this.maxV - 5000;
+            var maxV = this.maxV + 1500;
+            var minF = 1;
+            var maxF = 4;
+            // These text boxes are read on the caller's thread, before the worker starts; a
+            // non-numeric value makes int.Parse throw, which is logged, and nothing is queued.
+            try
             {
-                // Default v window is 5000 below to 1500 above the server maximum; with a maximum
-                // of 20000 that gives 15000-21500. Non-empty boxes override either end.
-                var minV = this.maxV - 5000;
-                var maxV = this.maxV + 1500;
-                // These text boxes are read from a worker thread; a non-numeric value makes
-                // int.Parse throw and nothing is queued.
                 if (!minimal_v_textbox.Text.Equals(""))
                     minV = int.Parse(minimal_v_textbox.Text);
                 if (!maximal_v_textbox.Text.Equals(""))
                     maxV = int.Parse(maximal_v_textbox.Text);
-                var minF = 1;
-                var maxF = 4;
                 if (!minimal_f_textbox.Text.Equals(""))
                     minF = int.Parse(minimal_f_textbox.Text);
                 if (!maximal_f_textbox.Text.Equals(""))
                     maxF = int.Parse(maximal_f_textbox.Text);
+            }
+            catch (Exception e)
+            {
+                Logger.e(e.Message);
+                return;
+            }
+            var thread = new Thread(() =>
+            {
                 if (modelForLoad != null && modelForLoad != "")
                 {
                     foreach (var m in modelsArray)
@@ -393,7 +407,7 @@ namespace FirmwareFinderRewrite
                 catch (Exception e)
                 {
                     Logger.e(e.Message);
-                    // Callers pass this to int.Parse, so null here ends in an exception there.
+                    // Callers pass this to int.TryParse, so null here ends their loading.
                     return null;
                 }
             }
@@ -419,10 +433,10 @@ namespace FirmwareFinderRewrite
 
         private void choose_model_add_all_button_Click(object sender, EventArgs e)
         {
-            // Runs on the UI thread, so the form blocks until the server replies; the reply is a
-            // ';'-separated list of "a/b" pairs.
-            var products = Utils.GetWebClient().DownloadString(
-                "http://firmware-data.example/info/ff_get_data.php?get_global_search=1").Split(';').ToList();
+            // The default window needs the server maximum, which the loader stores before the
+            // folders.
+            if (modelsList == null)
+                return;
             var minV = this.maxV - 5000;
             var maxV = this.maxV + 1500;
             if (!minimal_v_textbox.Text.Equals(""))
@@ -435,30 +449,46 @@ namespace FirmwareFinderRewrite
                 minF = int.Parse(minimal_f_textbox.Text);
             if (!maximal_f_textbox.Text.Equals(""))
                 maxF = int.Parse(maximal_f_textbox.Text);
-            foreach (var product in products)
+            // The server is asked on a worker thread, so the form does not block; the reply is a
+            // ';'-separated list of "a/b" pairs. A failed request is logged and adds nothing.
+            new Thread(() =>
             {
-                var arr = product.Split('/');
-                // arr[1] is read before the try, so a non-empty entry without '/' throws out of
-                // the loop instead of being logged.
-                if (!product.Equals("") && !arr[0].Equals("") && !arr[1].Equals(""))
-                    try
+                try
                 {
-                    // The current item count is used as the entry's leading index, so each added
-                    // entry gets the next position number.
-                    AddFindQuery(Program.mainForm.manage_search_checkedlistbox.Items.Count,arr[0], arr[1], minV, maxV, minF,
-                        maxF);
+                    var products = Utils.GetWebClient().DownloadString(
+                        "http://firmware-data.example/info/ff_get_data.php?get_global_search=1").Split(';').ToList();
+                    foreach (var product in products)
+                    {
+                        var arr = product.Split('/');
+                        // arr[1] is read before the inner try, so a non-empty entry without '/'
+                        // ends the loop in the outer catch instead of being logged alone.
+                        if (!product.Equals("") && !arr[0].Equals("") && !arr[1].Equals(""))
+                            try
+                        {
+                            // The current item count is used as the entry's leading index, so each
+                            // added entry gets the next position number.
+                            AddFindQuery(Program.mainForm.manage_search_checkedlistbox.Items.Count,arr[0], arr[1], minV, maxV, minF,
+                                maxF);
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.e(ex.Message);
+                        }
+                    }
                 }
                 catch (Exception ex)
                 {
                     Logger.e(ex.Message);
                 }
-            }
+            })
+            { IsBackground = true }.Start();
         }
 
         private void add_by_type_button_Click(object sender, EventArgs e)
         {
             var currentModel = find_model_textbox.Text;
-            if (currentModel != null && currentModel != "")
+            // modelsList is null until the loader has finished, and stays so if it failed.
+            if (currentModel != null && currentModel != "" && modelsList != null)
                 SendModelToManager(currentModel, modelsList);
         }
 
@@ -483,8 +513,9 @@ namespace FirmwareFinderRewrite
 
         private void models_listbox_Click(object sender, EventArgs e)
         {
-            // SelectedItem is null when the click lands off any item, which throws here.
-            find_model_textbox.Text = ((ListBox)sender).SelectedItem.ToString();
+            // SelectedItem is null when the click lands off any item, and then nothing changes.
+            if (((ListBox)sender).SelectedItem != null)
+                find_model_textbox.Text = ((ListBox)sender).SelectedItem.ToString();
         }
     }
 }
