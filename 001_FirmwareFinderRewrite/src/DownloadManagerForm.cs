@@ -132,31 +132,48 @@ namespace FirmwareFinderRewrite
 
         private void DownloadMangerDownloadButton_Click(object sender, EventArgs e)
         {
-            var req = (HttpWebRequest)WebRequest.Create(download_manger_link_textbox.Text);
-            req.Method = "HEAD";
-            var firmwareLink = (HttpWebResponse)req.GetResponse();
-            // The HEAD response gives the total size used to split ranges; the int cast limits
-            // files to under 2 GB, and a missing length gives -1.
-            var len = (int)firmwareLink.ContentLength;
-            download_manger_listbox.Items.Add(download_manger_link_textbox.Text.Replace(
-                                                  "http://update.hicloud.com:8180/TDS/data/files", "") +
-                                              "\n\r Size : " + Utils.ConvertToMegabyte(len));
-            // Downloading runs off the UI thread; the id is the index of the line just added to
-            // the list.
-            var thread = new Thread(() =>
+            try
             {
-                // Splits the file into 128 byte ranges fetched at once.
-                ThreadedDownload(download_manger_listbox.Items.Count - 1, download_manger_link_textbox.Text, len, 128);
-            })
-            {IsBackground = true};
-            thread.Start();
+                var req = (HttpWebRequest)WebRequest.Create(download_manger_link_textbox.Text);
+                req.Method = "HEAD";
+                long len;
+                // The HEAD response gives the total size used to split ranges; a missing length
+                // gives -1, and such a file cannot be split.
+                using (var firmwareLink = (HttpWebResponse)req.GetResponse())
+                    len = firmwareLink.ContentLength;
+                if (len < 0)
+                {
+                    MessageBox.Show("The server gives no file size");
+                    return;
+                }
+                download_manger_listbox.Items.Add(download_manger_link_textbox.Text.Replace(
+                                                      "http://update.hicloud.com:8180/TDS/data/files", "") +
+                                                  "\n\r Size : " + Utils.ConvertToMegabyte(len));
+                // Downloading runs off the UI thread; the id is the index of the line just added to
+                // the list. Both are read here, on the UI thread.
+                var id = download_manger_listbox.Items.Count - 1;
+                var link = download_manger_link_textbox.Text;
+                var thread = new Thread(() =>
+                {
+                    // Splits the file into 128 byte ranges fetched at once.
+                    ThreadedDownload(id, link, len, 128);
+                })
+                {IsBackground = true};
+                thread.Start();
+            }
+            catch (Exception ex)
+            {
+                Logger.e(ex.Message);
+                MessageBox.Show(ex.Message);
+            }
         }
 
         private string GetFilename(string url)
         {
             try
             {
-                var arr = url.Split('/');
+                // Only the path names the file: a query string or a trailing '/' is left out.
+                var arr = new Uri(url).AbsolutePath.TrimEnd('/').Split('/');
                 return arr[arr.Length - 1];
             }
             catch (Exception e)
@@ -167,13 +184,14 @@ namespace FirmwareFinderRewrite
         }
 
 
-        private void ThreadedDownload(int id, string firmwareLink, int size, int threadsCount)
+        private void ThreadedDownload(int id, string firmwareLink, long size, int threadsCount)
         {
             Logger.i("File size :: " + size);
             // Read buffer grows with thread count: 4096 * 128 = 524288 bytes per thread.
             var stock_buffer = 4096 * threadsCount;
             var range = new RangeThreaeds(0, size, threadsCount);
             var threads = new List<Thread>();
+            var failed = false;
             // The old file is removed before the threads start, because every thread opens it with
             // OpenOrCreate and would otherwise leave stale bytes past the new length.
             if (File.Exists(downloadPath + "\\" + GetFilename(firmwareLink)))
@@ -198,27 +216,28 @@ namespace FirmwareFinderRewrite
                         request.Proxy.Credentials = CredentialCache.DefaultCredentials;
                         var httpWebRequest = (HttpWebRequest)request;
                         httpWebRequest.AddRange(range.GetFirstRangeInt(diap_i),range.GetLastRangeInt(diap_i));
-                        var str = httpWebRequest.GetResponse().GetResponseStream();
+                        // Closing the response hands the connection on to the next range; left
+                        // open, only the first two ranges of a host are ever fetched.
+                        using (var str = httpWebRequest.GetResponse().GetResponseStream())
                         // FileShare.ReadWrite lets all range threads hold the same file open at
                         // once; each writes only at its own offset.
-                        var fs = new FileStream(downloadPath + "\\" + GetFilename(firmwareLink),FileMode.OpenOrCreate, FileAccess.Write,FileShare.ReadWrite);
-                        // Seeking to the start of the range places this part correctly no matter
-                        // which thread finishes first.
-                        fs.Seek(range.GetFirstRangeInt(diap_i), SeekOrigin.Begin);
-                        while ((bytesRead = str.Read(buffer, 0, stock_buffer)) != 0)
+                        using (var fs = new FileStream(downloadPath + "\\" + GetFilename(firmwareLink),FileMode.OpenOrCreate, FileAccess.Write,FileShare.ReadWrite))
                         {
-                            fs.Write(buffer, 0, bytesRead);
+                            // Seeking to the start of the range places this part correctly no
+                            // matter which thread finishes first.
+                            fs.Seek(range.GetFirstRangeInt(diap_i), SeekOrigin.Begin);
+                            while ((bytesRead = str.Read(buffer, 0, stock_buffer)) != 0)
+                            {
+                                fs.Write(buffer, 0, bytesRead);
+                            }
                         }
-                        fs.Close();
-                        // Closing hands the connection on to the next range; left open, only the
-                        // first two ranges of a host are ever fetched.
-                        str.Close();
                     }
                     catch (Exception e)
                     {
-                        // A failed range is only logged; the wait loop still reports the download
-                        // as ended, with that part left missing.
+                        // A failed range is logged, and the wait loop then reports the download
+                        // as failed, since that part is missing.
                         Logger.e(e.Message);
+                        failed = true;
                     }
                 }){IsBackground = true});
             }
@@ -245,7 +264,7 @@ namespace FirmwareFinderRewrite
                 }
                 if (c == 0)
                 {
-                    MessageBox.Show("Download ended");
+                    MessageBox.Show(failed ? "Download failed" : "Download ended");
                     flag = false;
                 }
                 Thread.Sleep(50);
