@@ -7,7 +7,7 @@ code names stays as it is and is answered here by its path:
   Content-Length, Last-Modified and byte ranges; 404 where no file is.
 - ff_get_data.php, the port 8080 host's "?command" and models.list: the community data server.
   Each answer is computed from the records in stubs/firmware_records.txt plus every record
-  posted to ff_post_data.php while this runs.
+  posted to ff_post_data.php (the URL-encoded form field "firmware") while this runs.
 - anything else under /projects/hwff/ (current_version, updates/...): the files of the --files
   folder, when they are there.
 
@@ -108,8 +108,8 @@ class Handler(BaseHTTPRequestHandler):
         if path.startswith(PHONE_PREFIX):
             return self.send_file(self.server.phone_root, path[len(PHONE_PREFIX):])
         if path.endswith("/ff_post_data.php"):
-            if body.startswith("firmware="):
-                self.server.records.add(body[len("firmware="):])
+            for record in parse_qs(body).get("firmware", []):
+                self.server.records.add(record)
             return self.send_text("OK")
         if path.endswith("/models.list"):
             return self.send_text("\n".join(distinct(r[MODEL] for r in self.server.records.snapshot() if r[MODEL])))

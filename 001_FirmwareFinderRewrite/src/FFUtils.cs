@@ -28,9 +28,9 @@ namespace FirmwareFinderRewrite
             string currentVersion = null;
             try
             {
-                var client = getWebClient();
-                var reader = new StreamReader(client.OpenRead("http://ffdata.example/oth/HWFF/rewrite/current_version"));
-                currentVersion = reader.ReadToEnd();
+                using (var client = getWebClient())
+                using (var reader = new StreamReader(client.OpenRead("http://ffdata.example/oth/HWFF/rewrite/current_version")))
+                    currentVersion = reader.ReadToEnd();
                 // The comparison is exact, so any extra whitespace or line break in the server
                 // text counts as a newer version. The caller gets null both when the versions
                 // match and when the check fails, and gets the server text only when they differ.
@@ -87,8 +87,10 @@ namespace FirmwareFinderRewrite
                 requestStream.Close();
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 var httpResponse_stream = httpResponse.GetResponseStream();
-                var kf_streamReader = new StreamReader(httpResponse.GetResponseStream());
+                var kf_streamReader = new StreamReader(httpResponse_stream);
                 var kf_Response = kf_streamReader.ReadToEnd();
+                // Closing the reader closes the response and hands the connection back.
+                kf_streamReader.Close();
 
 
                 // The reply is one ';'-separated string of "model/..." entries. A trailing ';'
@@ -156,8 +158,8 @@ namespace FirmwareFinderRewrite
 
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create(@"http://ffdata.example/oth/HWFF/info/ff_post_data.php");
                 httpWebRequest.Method = "POST";
-                // The record is posted as the single form field "firmware" and ASCII-encoded.
-                var postData = "firmware=" + str;
+                // The record is posted as the single form field "firmware", URL-encoded.
+                var postData = "firmware=" + WebUtility.UrlEncode(str);
                 var data = Encoding.ASCII.GetBytes(postData);
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.ContentLength = data.Length;
@@ -166,7 +168,8 @@ namespace FirmwareFinderRewrite
                 requestStream.Close();
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 var httpResponse_stream = httpResponse.GetResponseStream();
-
+                // Closing hands the connection back for the next record.
+                httpResponse.Close();
             }
             catch (Exception ex)
             {
@@ -183,7 +186,7 @@ namespace FirmwareFinderRewrite
             {
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create(@"http://ffdata.example/oth/HWFF/info/ff_post_data.php");
                 httpWebRequest.Method = "POST";
-                var postData = "firmware=" + str;
+                var postData = "firmware=" + WebUtility.UrlEncode(str);
                 var data = Encoding.ASCII.GetBytes(postData);
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.ContentLength = data.Length;
@@ -191,10 +194,10 @@ namespace FirmwareFinderRewrite
                 requestStream.Write(data, 0, data.Length);
                 requestStream.Close();
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                var sr = new StreamReader(httpResponse.GetResponseStream());
                 // The server reply is only logged. Errors are logged and not rethrown, so callers
                 // cannot tell whether a send failed.
-                Logger.i("Send Firmware Response :: " + sr.ReadToEnd());
+                using (var sr = new StreamReader(httpResponse.GetResponseStream()))
+                    Logger.i("Send Firmware Response :: " + sr.ReadToEnd());
 
 
             }

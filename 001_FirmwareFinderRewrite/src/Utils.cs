@@ -38,7 +38,10 @@ namespace FirmwareFinderRewrite
         {
             try
             {
-                string res = new StreamReader(GetWebClient().OpenRead(FFConsts.CALNOZA_VERSION)).ReadToEnd();
+                string res;
+                using (WebClient client = GetWebClient())
+                using (StreamReader reader = new StreamReader(client.OpenRead(FFConsts.CALNOZA_VERSION)))
+                    res = reader.ReadToEnd();
                 if (res.Equals(appVersion))
                 {
                     return null;
@@ -55,12 +58,12 @@ namespace FirmwareFinderRewrite
 
         /// <summary>
         /// Keeps the part before the first '/' of each known folder. If GetKnownFolders returns
-        /// null, the foreach throws.
+        /// null, the list is empty.
         /// </summary>
         public static string[] GetModelsWithoutDuplicate()
         {
             List<string> modelsList = new List<string>();
-            foreach (string model in Utils.GetKnownFolders())
+            foreach (string model in Utils.GetKnownFolders() ?? new string[0])
             {
                 string speciModel = model.Split('/')[0];
                 if (speciModel != "" && speciModel != null)
@@ -138,9 +141,9 @@ namespace FirmwareFinderRewrite
 
                 HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(FFConsts.PHP_HOST_POST);
                 webRequest.Method = "POST";
-                // The value is not URL-encoded, and non-ASCII characters become '?' when the text
-                // is turned into ASCII bytes.
-                string postData = "firmware=" + (str);
+                // The value is URL-encoded, so '&', '+' and '%' in a field and non-ASCII
+                // characters reach the server as they are.
+                string postData = "firmware=" + WebUtility.UrlEncode(str);
                 byte[] byteArray = System.Text.Encoding.ASCII.GetBytes(postData);
                 webRequest.ContentType = "application/x-www-form-urlencoded";
                 webRequest.ContentLength = byteArray.Length;
@@ -149,6 +152,8 @@ namespace FirmwareFinderRewrite
                 newStream.Close();
                 HttpWebResponse response = (HttpWebResponse)webRequest.GetResponse();
                 Stream s = response.GetResponseStream();
+                // Closing hands the connection back for the next upload.
+                response.Close();
             }
             catch (Exception e)
             {
@@ -162,7 +167,7 @@ namespace FirmwareFinderRewrite
             {
                 HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(FFConsts.PHP_HOST_POST);
                 webRequest.Method = "POST";
-                string postData = "firmware=" + (str);
+                string postData = "firmware=" + WebUtility.UrlEncode(str);
                 byte[] byteArray = System.Text.Encoding.ASCII.GetBytes(postData);
                 webRequest.ContentType = "application/x-www-form-urlencoded";
                 webRequest.ContentLength = byteArray.Length;
@@ -206,14 +211,13 @@ namespace FirmwareFinderRewrite
         }
         /// <summary>
         /// Divides by 1024 three times, so the number is in gigabytes. A value under 1 GB starts
-        /// with '0' and gets the "MB" suffix without being rescaled. Example: 536870912 gives
-        /// "0.50MB".
+        /// with '0' and is given again in megabytes. Example: 536870912 gives "512.00MB".
         /// </summary>
         public static string ConvertToMegabyte(float size)
         {
             string str = String.Format("{0:0.00}", size / 1024 / 1024 / 1024);
             if (str.ToCharArray()[0].Equals('0'))
-                str = str + "MB";
+                str = String.Format("{0:0.00}", size / 1024 / 1024) + "MB";
             else
                 str = str + "GB";
             return str;
@@ -222,7 +226,7 @@ namespace FirmwareFinderRewrite
         {
             string str = String.Format("{0:0.00}", size / 1024 / 1024 / 1024);
             if (str.ToCharArray()[0].Equals('0'))
-                str = str + "MB";
+                str = String.Format("{0:0.00}", size / 1024 / 1024) + "MB";
             else
                 str = str + "GB";
             return str;
@@ -271,7 +275,7 @@ namespace FirmwareFinderRewrite
                 if (sklad.Contains("SP"))
                 {
                     // Splits on 'C' so the SP part can be moved after the region code. Example:
-                    // "C432SP1" gives spver "SP1" and sklad "C432".
+                    // "SP1C432" and "C432SP1" both give spver "SP1" and sklad "C432".
                     string[] sklizmynahuy = sklad.Split('C');
                     if (sklizmynahuy[0].Contains("SP"))
                     {
@@ -280,8 +284,8 @@ namespace FirmwareFinderRewrite
                     }
                     else if (sklizmynahuy[1].Contains("SP"))
                     {
-                        spver = sklizmynahuy[1];
-                        sklad = "C" + sklizmynahuy[0];
+                        spver = sklizmynahuy[1].Substring(sklizmynahuy[1].IndexOf("SP"));
+                        sklad = "C" + sklizmynahuy[0] + sklizmynahuy[1].Remove(sklizmynahuy[1].IndexOf("SP"));
                     }
                 }
                 string dash = "";
