@@ -15,8 +15,8 @@ namespace FirmwareFinderRewrite
 
         /// <summary>
         /// Opens the database, making a new one when the file is missing or under 100 bytes, which
-        /// is treated as empty. Any failure is swallowed and leaves SqLiteConn null, so later calls
-        /// throw NullReferenceException.
+        /// is treated as empty. Any failure is logged and leaves SqLiteConn null or without its
+        /// table, so later calls throw.
         /// </summary>
         public void SQLiteConnection()
         {
@@ -31,7 +31,7 @@ namespace FirmwareFinderRewrite
                     SqLiteConn = new System.Data.SQLite.SQLiteConnection(@"Data Source=" + FFConsts.SQLITE_DB_LOCATION + "; Version=3;");
                     SqLiteConn.Open();
                     // link_changelog is UNIQUE, so a second insert with the same changelog link
-                    // fails; SQLiteInsertData relies on this to drop duplicates without saying so.
+                    // fails; SQLiteInsertData relies on this to drop duplicates.
                     new SQLiteCommand("CREATE TABLE 'firmwareFinderDB' ('id'	INTEGER PRIMARY KEY AUTOINCREMENT UNIQUE," +
                         "'last_mod' TEXT," +
                         "'model'	TEXT," +
@@ -52,8 +52,9 @@ namespace FirmwareFinderRewrite
                     SqLiteConn.Open();
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Logger.e(e.Message);
             }
         }
 
@@ -87,13 +88,15 @@ namespace FirmwareFinderRewrite
             {
                 myCmd.ExecuteNonQuery();
             }
-            catch
+            catch (Exception e)
             {
+                // Logged, so that a record lost to a failure other than a duplicate link is seen.
+                Logger.e(e.Message);
                 return;
             }
             finally
             {
-                myCmd.Cancel();
+                myCmd.Dispose();
             }
         }
 
@@ -145,13 +148,14 @@ namespace FirmwareFinderRewrite
             {
                 myCmd.ExecuteNonQuery();
             }
-            catch
+            catch (Exception e)
             {
+                Logger.e(e.Message);
                 return;
             }
             finally
             {
-                myCmd.Cancel();
+                myCmd.Dispose();
             }
         }
 

@@ -13,13 +13,14 @@ namespace FirmwareFinderRewrite
             this.settingsForm = settingsForm;
             this.chooseModelForm = chooseModelForm;
 
-            // The model list is filled off the UI thread, so every control access goes through
-            // Invoke.
+            // The model list is fetched off the UI thread, so every control access goes through
+            // Invoke, and the fetch stays outside it.
             new System.Threading.Thread(() => 
             {
+                string[] models = Utils.GetModelsWithoutDuplicate();
                 settingsForm.models_combobox.Invoke(new Action(() => 
                 {
-                    settingsForm.models_combobox.Items.AddRange(Utils.GetModelsWithoutDuplicate());
+                    settingsForm.models_combobox.Items.AddRange(models);
                     settingsForm.models_combobox.DropDownWidth = DropDownWidth(settingsForm.models_combobox);
                 }));
                 // Runs after the items are added, so the saved default_model can match an existing

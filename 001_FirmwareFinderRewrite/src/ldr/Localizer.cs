@@ -56,6 +56,8 @@ namespace ldr
                         // asking the resource manager for them.
                         resHash.Add(resEnum.Key, resEnum.Value);
                     }
+                    // The keys are copied, so the set and its stream are closed here.
+                    resSet.Close();
 
                     if (resHash.Count == 0)
                         return;
