@@ -36,10 +36,15 @@ namespace FirmwareFinderUpdater {
                         if (unpack_zip_package(version)) {
                             Console.WriteLine("::: Unpack Complete :::");
                         }
+                        else {
+                            // Some files may be replaced already, so the program is not started on them.
+                            Console.WriteLine("::: Unpack Failed :::");
+                            return;
+                        }
                     }
                     Process.Start(args[0]);
                 }
-                catch (Exception) { }
+                catch (Exception e) { Console.WriteLine(e.Message); }
             }).Start();
         }
 
@@ -51,40 +56,47 @@ namespace FirmwareFinderUpdater {
                     return true;
                 }
             }
-            catch (Exception) { return false; }
+            catch (Exception e) {
+                Console.WriteLine(e.Message);
+                return false;
+            }
         }
 
         public static bool unpack_zip_package(string version) {
             try {
-                var ZipFile = new ZipArchive(new FileStream(@"./" + version + ".zip", FileMode.Open));
-                string basePath = Path.GetFullPath(@"./");
-                if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString())) {
-                    basePath += Path.DirectorySeparatorChar;
-                }
-                foreach (var entry in ZipFile.Entries) {
-                    string completeFileName = Path.GetFullPath(Path.Combine(basePath, entry.FullName));
-                    if (!completeFileName.StartsWith(basePath, StringComparison.OrdinalIgnoreCase)) {
-                        continue;
+                using (var ZipFile = new ZipArchive(new FileStream(@"./" + version + ".zip", FileMode.Open))) {
+                    string basePath = Path.GetFullPath(@"./");
+                    if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString())) {
+                        basePath += Path.DirectorySeparatorChar;
                     }
+                    foreach (var entry in ZipFile.Entries) {
+                        string completeFileName = Path.GetFullPath(Path.Combine(basePath, entry.FullName));
+                        if (!completeFileName.StartsWith(basePath, StringComparison.OrdinalIgnoreCase)) {
+                            continue;
+                        }
 
-                    if (File.Exists(completeFileName)) {
-                        File.Delete(completeFileName);
-                    }
+                        if (File.Exists(completeFileName)) {
+                            File.Delete(completeFileName);
+                        }
 
-                    string directory = Path.GetDirectoryName(completeFileName);
+                        string directory = Path.GetDirectoryName(completeFileName);
 
-                    if (!Directory.Exists(directory)) {
-                        Directory.CreateDirectory(directory);
-                    }
+                        if (!Directory.Exists(directory)) {
+                            Directory.CreateDirectory(directory);
+                        }
 
-                    if (entry.Name != "") {
-                        entry.ExtractToFile(completeFileName, true);
+                        if (entry.Name != "") {
+                            entry.ExtractToFile(completeFileName, true);
+                        }
                     }
                 }
 
                 return true;
             }
-            catch (Exception) { return false; }
+            catch (Exception e) {
+                Console.WriteLine(e.Message);
+                return false;
+            }
         }
 
         public static WebClient getWebClient() {
