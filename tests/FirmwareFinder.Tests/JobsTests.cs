@@ -110,12 +110,15 @@ namespace FirmwareFinder.Tests
             File.Delete(target);
             OnUi(() => Find<Button>(Program.mainForm, "download_manager_button").PerformClick());
             var form = OnUi(() => Application.OpenForms.OfType<DownloadManagerForm>().Last());
+            // Without a link the click says why and adds nothing.
+            form.BeginInvoke(new Action(() => Find<Button>(form, "download_manger_download_button").PerformClick()));
+            CloseMessage("the missing link's message");
             OnUi(() =>
             {
                 form.download_manger_link_textbox.Text = PhoneUrl + "v20200/f1/full/update.zip";
                 Find<Button>(form, "download_manger_download_button").PerformClick();
             });
-            Assert.StartsWith("/p3/s15/G1001/g104/v20200/f1/full/update.zip", OnUi(() => Find<ListBox>(form, "download_manger_listbox").Items[0].ToString()));
+            Assert.Equal("/p3/s15/G1001/g104/v20200/f1/full/update.zip\n\r Size : 0.04MB", OnUi(() => Find<ListBox>(form, "download_manger_listbox").Items[0].ToString()));
 
             byte[] expected = File.ReadAllBytes(StubFile("v20200/f1/full/update.zip"));
             WaitFor(() =>
@@ -125,10 +128,16 @@ namespace FirmwareFinder.Tests
             }, "the downloaded file", 180);
             // "Download ended" shows in a message box of the download thread, which keeps the
             // other windows disabled until it closes.
-            Form ended = null;
-            WaitFor(() => (ended = OnUi(() => Application.OpenForms.Cast<Form>().FirstOrDefault(open => open.GetType().Name.Contains("MessageBox")))) != null, "the end message");
-            ended.Invoke(new Action(ended.Close));
+            CloseMessage("the end message");
             OnUi(() => form.Close());
+        }
+
+        static void CloseMessage(string what)
+        {
+            Form message = null;
+            WaitFor(() => (message = OnUi(() => Application.OpenForms.Cast<Form>().FirstOrDefault(open => open.GetType().Name.Contains("MessageBox")))) != null, what);
+            message.Invoke(new Action(message.Close));
+            WaitFor(() => OnUi(() => !Application.OpenForms.Cast<Form>().Contains(message)), what + " to close");
         }
 
         [Fact]

@@ -47,6 +47,9 @@ namespace FirmwareFinder.Tests
 
             OnUi(() =>
             {
+                // A click off any item changes nothing.
+                Click(models);
+                Assert.Equal("", Find<TextBox>(chooser, "find_model_textbox").Text);
                 Find<TextBox>(chooser, "find_model_textbox").Text = "DEM";
                 Assert.Equal("DEM-L29", models.SelectedItem);
                 Find<TextBox>(chooser, "find_model_textbox").Text = "TST-L09";
@@ -60,15 +63,16 @@ namespace FirmwareFinder.Tests
                 OnUi(() => window.manage_search_checkedlistbox.Items.Cast<object>().Select(item => item.ToString()).ToArray()));
 
             OnUi(() => Find<Button>(chooser, "choose_model_add_all_button").PerformClick());
+            WaitFor(() => OnUi(() => window.manage_search_checkedlistbox.Items.Count) == 3, "the added pairs");
             Assert.Equal(new[] { "TST-L09|1001-1001|104-104|20195-20210|1-2", "1|1001-1001|104-104|20195-20210|1-2", "2|1002-1002|110-110|20195-20210|1-2" },
                 OnUi(() => window.manage_search_checkedlistbox.Items.Cast<object>().Select(item => item.ToString()).ToArray()));
             OnUi(() => chooser.Close());
         }
 
         /// <summary>
-        /// Queues one entry, checked, presses start and waits until the search has ended.
+        /// Queues the entries, checked, presses start and waits until the search has ended.
         /// </summary>
-        static MainForm Search(string entry, int threadsIndex, bool skipFounded)
+        static MainForm Search(int threadsIndex, bool skipFounded, params string[] entries)
         {
             MainForm window = MainWindow();
             Settings.Default.threads_count = threadsIndex;
@@ -78,11 +82,20 @@ namespace FirmwareFinder.Tests
                 window.finderParallel = null;
                 window.search_firmware_datagridview.Rows.Clear();
                 window.manage_search_checkedlistbox.Items.Clear();
-                window.manage_search_checkedlistbox.Items.Add(entry, true);
+                foreach (string entry in entries)
+                    window.manage_search_checkedlistbox.Items.Add(entry, true);
                 window.start_button.PerformClick();
             });
-            WaitFor(() => window.finderParallel != null && !window.finderParallel.DoWorkMainSetterGetter, "the end of the search");
+            // A search over several g values has ended when its constructor returns.
+            bool large = entries.Select(entry => new ValuesForSearch(entry)).Any(values => values.g_small_start != values.g_small_end);
+            WaitFor(() => window.finderParallel != null && (large || !window.finderParallel.DoWorkMainSetterGetter), "the end of the search");
             return window;
+        }
+
+        static int[] FoundV(MainForm window, int count)
+        {
+            WaitFor(() => OnUi(() => window.search_firmware_datagridview.Rows.Count) >= count, count + " found packages");
+            return OnUi(() => window.search_firmware_datagridview.Rows.Cast<DataGridViewRow>().Select(row => (int)row.Cells[10].Value).OrderBy(v => v).ToArray());
         }
 
         [Fact]
@@ -91,7 +104,7 @@ namespace FirmwareFinder.Tests
             MainWindow();
             int foundBefore = OnUi(() => int.Parse(Program.mainForm.found_firmware_counter_label.Text));
             // The window queued for TST-L09 when the override boxes are left empty.
-            MainForm window = Search("TST-L09|1001-1001|104-104|15190-21690|1-4", 1, false);
+            MainForm window = Search(1, false, "TST-L09|1001-1001|104-104|15190-21690|1-4");
             WaitFor(() => OnUi(() => window.search_firmware_datagridview.Rows.Count) == 3, "three found packages");
 
             var rows = OnUi(() => window.search_firmware_datagridview.Rows.Cast<DataGridViewRow>().Select(RowValues).OrderBy(values => (int)values[10]).ToList());
@@ -121,8 +134,24 @@ namespace FirmwareFinder.Tests
         [Fact]
         public void Search_SkipsVValuesTheServerKnows()
         {
-            MainForm window = Search("TST-L09|1001-1001|104-104|20189-20191|1-1", 0, true);
+            MainForm window = Search(0, true, "TST-L09|1001-1001|104-104|20189-20191|1-1");
             Assert.Equal(0, OnUi(() => window.search_firmware_datagridview.Rows.Count));
+        }
+
+        [Fact]
+        public void Search_RunsEveryEntryAndEveryGPair()
+        {
+            // Two entries on one thread: the second starts when the first has ended, and runs to
+            // its end.
+            Assert.Equal(new[] { 20200, 20205 }, FoundV(Search(0, false, "TST-L09|1001-1001|104-104|20199-20201|1-1", "TST-L09|1001-1001|104-104|20000-20205|2-2"), 2));
+            // An entry over two g values runs one batch per pair.
+            Assert.Equal(new[] { 20200 }, FoundV(Search(0, false, "TST-L09|1001-1001|104-105|20199-20201|1-1"), 1));
+
+            // The search over a G, g, v and f range, as its own constructor runs it.
+            MainForm window = MainWindow();
+            OnUi(() => window.search_firmware_datagridview.Rows.Clear());
+            new FinderParallel(1, 10, 1001, 1001, 104, 104, 20204, 20206, 1, 2);
+            Assert.Equal(new[] { 20205 }, FoundV(window, 1));
         }
 
         [Fact]

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Linq;
+using System.Threading.Tasks;
 using FirmwareFinderRewrite;
+using FirmwareFinderRewrite.Finder;
+using FirmwareFinderRewrite.Properties;
 using Xunit;
 using static FirmwareFinder.Tests.TestEnvironment;
 
@@ -20,10 +23,13 @@ namespace FirmwareFinder.Tests
         public void Range_SlicesCoverTheWholeVRangeOnePerThread()
         {
             var even = new FirmwareFinderRewrite.Range(0, 100, 4);
-            Assert.Equal(new[] { "0-25", "26-50", "51-75", "76-100" }, even.rangeList.Take(4));
+            Assert.Equal(new[] { "0-25", "26-50", "51-75", "76-100" }, even.rangeList);
             // A remainder and a range narrower than the thread count both reach the end.
             Assert.Equal(Enumerable.Range(0, 104), Covered(new FirmwareFinderRewrite.Range(0, 103, 4), 4).Distinct().OrderBy(v => v));
             Assert.Equal(Enumerable.Range(195, 16), Covered(new FirmwareFinderRewrite.Range(195, 210, 16), 16).Distinct().OrderBy(v => v));
+            // The download manager's byte ranges start where asked and may pass 2 GB.
+            Assert.Equal(new[] { "50-75", "76-100" }, new RangeThreaeds(50, 100, 2).rangeList);
+            Assert.Equal(new[] { "0-1500000000", "1500000001-3000000000" }, new RangeThreaeds(0, 3000000000, 2).rangeList);
         }
 
         [Fact]
@@ -40,6 +46,7 @@ namespace FirmwareFinder.Tests
         {
             Assert.Equal("TST-L09C432B205 (8.0.0.205)", Utils.FixAndroid8Model("TST-L09 8.0.0.205(C432)"));
             Assert.Equal("TST-L09C432B205-SP1log (8.0.0.205)", Utils.FixAndroid8Model("TST-L09 8.0.0.205(SP1C432)log"));
+            Assert.Equal("TST-L09C432B205-SP1 (8.0.0.205)", Utils.FixAndroid8Model("TST-L09 8.0.0.205(C432SP1)"));
             Assert.Equal("TST-L09 7.0.0.100(C432)", Utils.FixAndroid8Model("TST-L09 7.0.0.100(C432)"));
         }
 
@@ -60,6 +67,31 @@ namespace FirmwareFinder.Tests
             Assert.Equal("Improves system stability." + Environment.NewLine + Environment.NewLine + "Fixes a camera issue." + Environment.NewLine + Environment.NewLine, changelog.changelog);
             Assert.True(xml.XmlCheckCorrect(a + "filelist.xml"));
             Assert.False(xml.XmlCheckCorrect(PhoneUrl + "v1/f1/full/changelog.xml"));
+        }
+
+        [Fact]
+        public async Task Lookups_EndAFailedRequestWithRepeatsOn()
+        {
+            StartStandIn();
+            string missing = PhoneUrl + "v1/f1/full/changelog.xml", noModel = PhoneUrl + "v20400/f1/full/changelog.xml";
+            Settings.Default.repeated_request = true;
+            try
+            {
+                var xml = new FFXml(10000);
+                // v20400 has neither a TCPU component nor a size line.
+                var lookups = Task.Run(() => new object[] { xml.GetModelFromString(missing), xml.GetLastModified(missing), xml.XmlGetModel(noModel), xml.XmlGetFullSizeAll(noModel) });
+                // A lookup that kept repeating would still run after 30 s.
+                Assert.Same(lookups, await Task.WhenAny(lookups, Task.Delay(30000)));
+                Assert.Equal(new object[] { null, null, null, 0L }, await lookups);
+            }
+            finally
+            {
+                Settings.Default.repeated_request = false;
+            }
+            // A request that fails is tried again, then ends as false.
+            var check = NetworkHelper.CheckURLAccess("https://update.hicloud.com/TDS/data/files/p3/s15/G1001/g104/v20200/f1/full/changelog.xml");
+            Assert.Same(check, await Task.WhenAny(check, Task.Delay(30000)));
+            Assert.False(await check);
         }
 
         [Fact]

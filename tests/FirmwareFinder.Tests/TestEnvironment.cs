@@ -43,6 +43,14 @@ namespace FirmwareFinder.Tests
         static readonly object gate = new object();
         static Process standIn;
 
+        /// <summary>
+        /// Raises a control's Click event, as a mouse click does.
+        /// </summary>
+        public static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
         static string FindRepoRoot()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
