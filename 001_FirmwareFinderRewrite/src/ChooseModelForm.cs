@@ -439,16 +439,25 @@ namespace FirmwareFinderRewrite
                 return;
             var minV = this.maxV - 5000;
             var maxV = this.maxV + 1500;
-            if (!minimal_v_textbox.Text.Equals(""))
-                minV = int.Parse(minimal_v_textbox.Text);
-            if (!maximal_v_textbox.Text.Equals(""))
-                maxV = int.Parse(maximal_v_textbox.Text);
             var minF = 1;
             var maxF = 4;
-            if (!minimal_f_textbox.Text.Equals(""))
-                minF = int.Parse(minimal_f_textbox.Text);
-            if (!maximal_f_textbox.Text.Equals(""))
-                maxF = int.Parse(maximal_f_textbox.Text);
+            // A non-numeric value is logged, and nothing is added.
+            try
+            {
+                if (!minimal_v_textbox.Text.Equals(""))
+                    minV = int.Parse(minimal_v_textbox.Text);
+                if (!maximal_v_textbox.Text.Equals(""))
+                    maxV = int.Parse(maximal_v_textbox.Text);
+                if (!minimal_f_textbox.Text.Equals(""))
+                    minF = int.Parse(minimal_f_textbox.Text);
+                if (!maximal_f_textbox.Text.Equals(""))
+                    maxF = int.Parse(maximal_f_textbox.Text);
+            }
+            catch (Exception ex)
+            {
+                Logger.e(ex.Message);
+                return;
+            }
             // The server is asked on a worker thread, so the form does not block; the reply is a
             // ';'-separated list of "a/b" pairs. A failed request is logged and adds nothing.
             new Thread(() =>

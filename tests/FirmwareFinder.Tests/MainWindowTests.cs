@@ -62,6 +62,13 @@ namespace FirmwareFinder.Tests
             Assert.Equal(new[] { "TST-L09|1001-1001|104-104|20195-20210|1-2" },
                 OnUi(() => window.manage_search_checkedlistbox.Items.Cast<object>().Select(item => item.ToString()).ToArray()));
 
+            // A non-numeric override adds nothing.
+            OnUi(() =>
+            {
+                Find<TextBox>(chooser, "minimal_v_textbox").Text = "v20195";
+                Find<Button>(chooser, "choose_model_add_all_button").PerformClick();
+                Find<TextBox>(chooser, "minimal_v_textbox").Text = "20195";
+            });
             OnUi(() => Find<Button>(chooser, "choose_model_add_all_button").PerformClick());
             WaitFor(() => OnUi(() => window.manage_search_checkedlistbox.Items.Count) == 3, "the added pairs");
             Assert.Equal(new[] { "TST-L09|1001-1001|104-104|20195-20210|1-2", "1|1001-1001|104-104|20195-20210|1-2", "2|1002-1002|110-110|20195-20210|1-2" },
