@@ -21,7 +21,10 @@ namespace FirmwareFinderRewrite
                 settingsForm.models_combobox.Invoke(new Action(() => 
                 {
                     settingsForm.models_combobox.Items.AddRange(models);
-                    settingsForm.models_combobox.DropDownWidth = DropDownWidth(settingsForm.models_combobox);
+                    // With no models, as when the server can't be reached, the box keeps its own
+                    // drop-down width; 0 would throw.
+                    if (models.Length > 0)
+                        settingsForm.models_combobox.DropDownWidth = DropDownWidth(settingsForm.models_combobox);
                 }));
                 // Runs after the items are added, so the saved default_model can match an existing
                 // item.
@@ -73,7 +76,11 @@ namespace FirmwareFinderRewrite
         public void SaveSettings()
         {
             int parsedValue;
-            Properties.Settings.Default.threads_count = settingsForm.threads_combobox.SelectedIndex;
+            // Typed text counts as the list item it matches; text that matches none keeps the
+            // stored count, since the start reads the list at this index.
+            int threadsIndex = settingsForm.threads_combobox.FindStringExact(settingsForm.threads_combobox.Text);
+            if (threadsIndex >= 0)
+                Properties.Settings.Default.threads_count = threadsIndex;
             // Concatenating with "" stores an empty string when nothing is selected instead of
             // null.
             Properties.Settings.Default.default_model = settingsForm.models_combobox.SelectedItem + "";
