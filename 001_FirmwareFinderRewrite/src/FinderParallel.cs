@@ -238,11 +238,19 @@ namespace FirmwareFinderRewrite
 
             List<string> known_v_list = new List<string>();
 
-            using (WebClient wc = Utils.GetWebClient())
+            // Without the community server no v is known, and the search goes on.
+            try
             {
-                // Each line of the response is a known v value. Workers compare it as a string
-                // against v.ToString().
-                known_v_list = wc.DownloadString(string.Format("http://firmware-data.example/projects/hwff/info/ff_get_data.php?known_v_start={0}&known_v_end={1}", v_f_min, v_f_max)).Split('\n').ToList();
+                using (WebClient wc = Utils.GetWebClient())
+                {
+                    // Each line of the response is a known v value. Workers compare it as a string
+                    // against v.ToString().
+                    known_v_list = wc.DownloadString(string.Format("http://firmware-data.example/projects/hwff/info/ff_get_data.php?known_v_start={0}&known_v_end={1}", v_f_min, v_f_max)).Split('\n').ToList();
+                }
+            }
+            catch (Exception e)
+            {
+                Logger.e(e.Message);
             }
 
             bool isLarge = false;
@@ -804,13 +812,21 @@ namespace FirmwareFinderRewrite
             List<string> returnList = new List<string>();
 
             // Closing hands the connection back; left open, it blocks later requests to the host.
-            using (WebClient wc = Utils.GetWebClient())
-            using (StreamReader fastStreamReader = new StreamReader(wc.OpenRead(new Uri("http://firmware-data.example/projects/hwff/models.list"))))
+            // Without the community server the list is empty, and the model column stays empty.
+            try
             {
-                while (!fastStreamReader.EndOfStream)
+                using (WebClient wc = Utils.GetWebClient())
+                using (StreamReader fastStreamReader = new StreamReader(wc.OpenRead(new Uri("http://firmware-data.example/projects/hwff/models.list"))))
                 {
-                    returnList.Add(fastStreamReader.ReadLine());
+                    while (!fastStreamReader.EndOfStream)
+                    {
+                        returnList.Add(fastStreamReader.ReadLine());
+                    }
                 }
+            }
+            catch (Exception e)
+            {
+                Logger.e(e.Message);
             }
 
             return returnList;
