@@ -54,9 +54,18 @@ namespace FirmwareFinderRewrite
         {
             if (MessageBox.Show("Version " + version + " is available. Update now?", "Update", MessageBoxButtons.YesNo) != DialogResult.Yes)
                 return;
-            Utils.GetWebClient().DownloadFile(FFConsts.CALNOZA_UPDATER_LINK, FFConsts.UPDATER_FILE_LOCATION);
-            Process.Start(FFConsts.UPDATER_FILE_LOCATION, Path.GetFileName(typeof(Program).Assembly.Location) + " " + version);
-            Close();
+            try
+            {
+                Utils.GetWebClient().DownloadFile(FFConsts.CALNOZA_UPDATER_LINK, FFConsts.UPDATER_FILE_LOCATION);
+                Process.Start(FFConsts.UPDATER_FILE_LOCATION, Path.GetFileName(typeof(Program).Assembly.Location) + " " + version);
+                Close();
+            }
+            catch (Exception e)
+            {
+                // Without the updater the program stays as it is.
+                Logger.e(e.Message);
+                MessageBox.Show(e.Message);
+            }
         }
 
         private void main_tabcontrol_SelectedIndexChanged(object sender, EventArgs e)
