@@ -95,6 +95,26 @@ namespace FirmwareFinder.Tests
         }
 
         [Fact]
+        public async Task Posts_ReleaseTheirConnectionSoEveryRecordArrives()
+        {
+            StartStandIn();
+            var ffUtils = new FFUtils();
+            var posts = Task.Run(() =>
+            {
+                for (int v = 10001; v <= 10004; v++)
+                {
+                    Utils.SendFirmware("TST-L09", "2026.01.01", "TST-L09C432B001", "OTA", 40233, "changelog", "filelist", "update", 1001, 104, v, 1);
+                    ffUtils.send_firmware("TST-L09", "2026.01.01", "TST-L09C432B001", "OTA", 40233, "changelog", "filelist", "update", 1001, 104, v + 10, 1);
+                }
+            });
+            // A post waiting for a connection that an earlier one still holds would still wait
+            // after 40 s.
+            Assert.Same(posts, await Task.WhenAny(posts, Task.Delay(40000)));
+            Assert.Subset(new HashSet<string>(Get("http://firmware-data.example/info/ff_get_data.php?get_known_v_values=1001,104").Split(';')),
+                new HashSet<string> { "10001", "10004", "10011", "10014" });
+        }
+
+        [Fact]
         public void FFSQLite_KeepsOneRowPerChangelogLink()
         {
             MainWindow();
