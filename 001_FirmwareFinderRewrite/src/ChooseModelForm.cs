@@ -315,30 +315,10 @@ namespace FirmwareFinderRewrite
 
         private void SendModelToManager(string modelForLoad, string[] modelsArray)
         {
-            // Default v window is 5000 below to 1500 above the server maximum; with a maximum
-            // of 20000 that gives 15000-21500. Non-empty boxes override either end.
-            var minV = this.maxV - 5000;
-            var maxV = this.maxV + 1500;
-            var minF = 1;
-            var maxF = 4;
-            // These text boxes are read on the caller's thread, before the worker starts; a
-            // non-numeric value makes int.Parse throw, which is logged, and nothing is queued.
-            try
-            {
-                if (!minimal_v_textbox.Text.Equals(""))
-                    minV = int.Parse(minimal_v_textbox.Text);
-                if (!maximal_v_textbox.Text.Equals(""))
-                    maxV = int.Parse(maximal_v_textbox.Text);
-                if (!minimal_f_textbox.Text.Equals(""))
-                    minF = int.Parse(minimal_f_textbox.Text);
-                if (!maximal_f_textbox.Text.Equals(""))
-                    maxF = int.Parse(maximal_f_textbox.Text);
-            }
-            catch (Exception e)
-            {
-                Logger.e(e.Message);
+            // The boxes are read here, on the caller's thread, before the worker starts.
+            int minV, maxV, minF, maxF;
+            if (!ReadOverrideValues(out minV, out maxV, out minF, out maxF))
                 return;
-            }
             var thread = new Thread(() =>
             {
                 if (modelForLoad != null && modelForLoad != "")
@@ -373,6 +353,37 @@ namespace FirmwareFinderRewrite
             })
             { IsBackground = true };
             thread.Start();
+        }
+
+        /// <summary>
+        /// Default v window is 5000 below to 1500 above the server maximum; with a maximum of
+        /// 20000 that gives 15000-21500, and f runs from 1 to 4. Non-empty boxes override either
+        /// end. A non-numeric value makes int.Parse throw, which is logged, and false means
+        /// nothing is queued.
+        /// </summary>
+        private bool ReadOverrideValues(out int minV, out int maxV, out int minF, out int maxF)
+        {
+            minV = this.maxV - 5000;
+            maxV = this.maxV + 1500;
+            minF = 1;
+            maxF = 4;
+            try
+            {
+                if (!minimal_v_textbox.Text.Equals(""))
+                    minV = int.Parse(minimal_v_textbox.Text);
+                if (!maximal_v_textbox.Text.Equals(""))
+                    maxV = int.Parse(maximal_v_textbox.Text);
+                if (!minimal_f_textbox.Text.Equals(""))
+                    minF = int.Parse(minimal_f_textbox.Text);
+                if (!maximal_f_textbox.Text.Equals(""))
+                    maxF = int.Parse(maximal_f_textbox.Text);
+                return true;
+            }
+            catch (Exception e)
+            {
+                Logger.e(e.Message);
+                return false;
+            }
         }
 
         private void FindModelFromListBox(string model)
@@ -437,27 +448,9 @@ namespace FirmwareFinderRewrite
             // folders.
             if (modelsList == null)
                 return;
-            var minV = this.maxV - 5000;
-            var maxV = this.maxV + 1500;
-            var minF = 1;
-            var maxF = 4;
-            // A non-numeric value is logged, and nothing is added.
-            try
-            {
-                if (!minimal_v_textbox.Text.Equals(""))
-                    minV = int.Parse(minimal_v_textbox.Text);
-                if (!maximal_v_textbox.Text.Equals(""))
-                    maxV = int.Parse(maximal_v_textbox.Text);
-                if (!minimal_f_textbox.Text.Equals(""))
-                    minF = int.Parse(minimal_f_textbox.Text);
-                if (!maximal_f_textbox.Text.Equals(""))
-                    maxF = int.Parse(maximal_f_textbox.Text);
-            }
-            catch (Exception ex)
-            {
-                Logger.e(ex.Message);
+            int minV, maxV, minF, maxF;
+            if (!ReadOverrideValues(out minV, out maxV, out minF, out maxF))
                 return;
-            }
             // The server is asked on a worker thread, so the form does not block; the reply is a
             // ';'-separated list of "a/b" pairs. A failed request is logged and adds nothing.
             new Thread(() =>
