@@ -19,7 +19,7 @@ namespace FirmwareFinderRewrite
             // Lets requests pass through a proxy that needs the Windows user's credentials.
             client.Proxy.Credentials = CredentialCache.DefaultCredentials;
             // Every request from this client carries this browser-like user-agent header.
-            client.Headers.Add("user-agent", "Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1; Win64; x64; Trident/4.0; Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1; SV1) ;.NET CLR 2.0.50727; SLCC2; .NET CLR 3.5.30729; .NET CLR 3.0.30729; Media Center PC 6.0; Tablet PC 2.0; .NET4.0C; .NET4.0E)");
+            client.Headers.Add("user-agent", FFConsts.USER_AGENT);
             return client;
         }
 
@@ -114,7 +114,7 @@ namespace FirmwareFinderRewrite
             {
                 var _client = getWebClient();
 
-                string currentIp = _client.DownloadString("https://api.ipify.org");
+                string currentIp = _client.DownloadString(FFConsts.IPIFY_CHECKIP);
                 return currentIp;
             }
             catch (Exception ex)
@@ -167,7 +167,6 @@ namespace FirmwareFinderRewrite
                 requestStream.Write(data, 0, data.Length);
                 requestStream.Close();
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                var httpResponse_stream = httpResponse.GetResponseStream();
                 // Closing hands the connection back for the next record.
                 httpResponse.Close();
             }

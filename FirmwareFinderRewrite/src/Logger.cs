@@ -25,7 +25,7 @@ namespace FirmwareFinderRewrite
             {
                 try
                 {
-                    File.AppendAllText("./error.log", string.Format(E_FORMAT, val));
+                    File.AppendAllText(FFConsts.ERROR_LOGGER_FILE_PATH, string.Format(E_FORMAT, val));
                 }
                 catch (Exception) { }
             }

@@ -65,9 +65,9 @@ namespace FirmwareFinderRewrite
             List<string> modelsList = new List<string>();
             foreach (string model in Utils.GetKnownFolders() ?? new string[0])
             {
-                string speciModel = model.Split('/')[0];
-                if (speciModel != "" && speciModel != null)
-                    modelsList.Add(speciModel);
+                string modelName = model.Split('/')[0];
+                if (modelName != "" && modelName != null)
+                    modelsList.Add(modelName);
             }
             return modelsList.Distinct().ToArray();
         }
@@ -151,7 +151,6 @@ namespace FirmwareFinderRewrite
                 newStream.Write(byteArray, 0, byteArray.Length);
                 newStream.Close();
                 HttpWebResponse response = (HttpWebResponse)webRequest.GetResponse();
-                Stream s = response.GetResponseStream();
                 // Closing hands the connection back for the next upload.
                 response.Close();
             }
@@ -196,14 +195,14 @@ namespace FirmwareFinderRewrite
         {
             if (list != null)
             {
-                if (sendMethod == 1)
+                if (sendMethod == SendFirmawareMethod.SEND_SINGLE)
                 {
                     foreach (string str in list)
                     {
                         SendFirmware(str);
                     }
                 }
-                else if (sendMethod == 0)
+                else if (sendMethod == SendFirmawareMethod.SEND_PACKAGE)
                 {
                     Console.WriteLine(String.Join(",", list.ToArray()));
                 }
@@ -266,32 +265,32 @@ namespace FirmwareFinderRewrite
                     model = model.Replace("log", "");
                     log = "log";
                 }
-                string[] sploutiNahuy = model.Split(' ');
+                string[] modelParts = model.Split(' ');
                 // Expects "<model> <ver>(<region>)" with one space. The index is not checked, so a
                 // name without a space throws IndexOutOfRangeException.
-                string androidVer = sploutiNahuy[1].Split('(')[0];
-                string sklad = sploutiNahuy[1].Split('(')[1].Replace(")", "");
+                string androidVer = modelParts[1].Split('(')[0];
+                string region = modelParts[1].Split('(')[1].Replace(")", "");
                 string spver = "";
-                if (sklad.Contains("SP"))
+                if (region.Contains("SP"))
                 {
                     // Splits on 'C' so the SP part can be moved after the region code. Example:
-                    // "SP1C432" and "C432SP1" both give spver "SP1" and sklad "C432".
-                    string[] sklizmynahuy = sklad.Split('C');
-                    if (sklizmynahuy[0].Contains("SP"))
+                    // "SP1C432" and "C432SP1" both give spver "SP1" and region "C432".
+                    string[] regionParts = region.Split('C');
+                    if (regionParts[0].Contains("SP"))
                     {
-                        spver = sklizmynahuy[0];
-                        sklad = "C" + sklizmynahuy[1];
+                        spver = regionParts[0];
+                        region = "C" + regionParts[1];
                     }
-                    else if (sklizmynahuy[1].Contains("SP"))
+                    else if (regionParts[1].Contains("SP"))
                     {
-                        spver = sklizmynahuy[1].Substring(sklizmynahuy[1].IndexOf("SP"));
-                        sklad = "C" + sklizmynahuy[0] + sklizmynahuy[1].Remove(sklizmynahuy[1].IndexOf("SP"));
+                        spver = regionParts[1].Substring(regionParts[1].IndexOf("SP"));
+                        region = "C" + regionParts[0] + regionParts[1].Remove(regionParts[1].IndexOf("SP"));
                     }
                 }
                 string dash = "";
                 if (!spver.Equals("") || !log.Equals(""))
                     dash = "-";
-                model = sploutiNahuy[0] + sklad + androidVer.Replace("8.0.0.", "B") + dash + spver + log + " (" + androidVer + ")";
+                model = modelParts[0] + region + androidVer.Replace("8.0.0.", "B") + dash + spver + log + " (" + androidVer + ")";
             }
             return model;
         }
