@@ -249,8 +249,7 @@ namespace FirmwareFinderRewrite
                                         {
                                             try
                                             {
-                                                long ota_size = reader.ReadElementContentAsLong();
-                                                size += ota_size;
+                                                size += reader.ReadElementContentAsLong();
                                                 ota_check = true;
                                             }
                                             catch (Exception)
@@ -268,8 +267,7 @@ namespace FirmwareFinderRewrite
                                     {
                                         try
                                         {
-                                            long package_size = reader.ReadElementContentAsLong();
-                                            size += package_size;
+                                            size += reader.ReadElementContentAsLong();
                                             package_check = true;
                                         }
                                         catch (Exception)
@@ -281,8 +279,7 @@ namespace FirmwareFinderRewrite
                                     {
                                         try
                                         {
-                                            long public_size = reader.ReadElementContentAsLong();
-                                            size_public += public_size;
+                                            size_public += reader.ReadElementContentAsLong();
                                             package_public_check = true;
                                         }
                                         catch (Exception)
@@ -407,31 +404,31 @@ namespace FirmwareFinderRewrite
                     using (XmlTextReader reader = new XmlTextReader(webRequest.GetResponse().GetResponseStream()))
                     {
                         reader.XmlResolver = null;
-                        bool firmwareVariantCount = false;
+                        bool pointVersion = false;
                         string result = "";
                         while (reader.Read())
                         {
                             if (reader.NodeType.Equals(XmlNodeType.Element) && reader.Name == "point-version")
                             {
-                                firmwareVariantCount = bool.Parse(reader.ReadElementContentAsString().ToLower());
+                                pointVersion = bool.Parse(reader.ReadElementContentAsString().ToLower());
                             }
                         }
 
                         // Above 1500000000 bytes the update is labelled FullOTA. Example:
                         // 2300000000 with three counted files and point-version true gives
                         // "FullOTA-MF-PV".
-                        result = size > 1500000000 ? "FullOTA" : "OTA";
+                        result = size > FFConsts.OTA_FULL_SIZE ? FFConsts.FULL_OTA : FFConsts.OTA;
 
                         // This makes a separate request for the filelist. A failure there counts
                         // as 0 packages, so no -MF is added.
                         if (XmlGetCountPackages(url) > 1)
                         {
-                            result += "-MF";
+                            result += "-" + FFConsts.MULTI_FILE;
                         }
 
-                        if (firmwareVariantCount)
+                        if (pointVersion)
                         {
-                            result += "-PV";
+                            result += "-" + FFConsts.POINT_VERSION;
                         }
                         repeat = false;
                         return result; 
