@@ -69,10 +69,8 @@ namespace FirmwareFinderRewrite
             }
 
 
-            int res = en1[c_thread - 1] + (end - en1[c_thread - 1]);
-
             // The last thread's slice ends at end, so the remainder of the division is searched.
-            en1[c_thread - 1] = res;
+            en1[c_thread - 1] = end;
 
             List<string> rangelist = new List<string>();
             try

@@ -53,17 +53,17 @@ namespace FirmwareFinderRewrite
         private List<string> GetThreadsDiapason(long startBytes, long endBytes, int threadsCount)
         {
             // threadsCount of 0 throws DivideByZeroException here, before any catch block.
-            long count1 = (endBytes - startBytes) / threadsCount;
-            List<long> list1 = new List<long>();
-            List<long> list2 = new List<long>();
-            list1.Add(startBytes);
-            list2.Add(startBytes + count1);
+            long chunkSize = (endBytes - startBytes) / threadsCount;
+            List<long> starts = new List<long>();
+            List<long> ends = new List<long>();
+            starts.Add(startBytes);
+            ends.Add(startBytes + chunkSize);
             try
             {
                 for (int index = 1; index < threadsCount; ++index)
                 {
-                    list1.Add(list2[index - 1] + 1);
-                    list2.Add(list2[index - 1] + count1);
+                    starts.Add(ends[index - 1] + 1);
+                    ends.Add(ends[index - 1] + chunkSize);
                 }
             }
             catch (Exception)
@@ -71,13 +71,12 @@ namespace FirmwareFinderRewrite
             }
             // Pushes the last chunk's end out to exactly endBytes, since integer division can
             // leave a remainder uncovered.
-            long num = list2[threadsCount - 1] + (endBytes - list2[threadsCount - 1]);
-            list2[threadsCount - 1] = num;
+            ends[threadsCount - 1] = endBytes;
             List<string> stringList = new List<string>();
             try
             {
                 for (int index = 0; index < threadsCount; ++index)
-                    stringList.Add(list1[index] + "-" + list2[index]);
+                    stringList.Add(starts[index] + "-" + ends[index]);
             }
             catch (Exception)
             {
