@@ -174,13 +174,13 @@ namespace FirmwareFinderRewrite
                                 {
                                     Interlocked.Increment(ref itterationCounter);
 
-                                    string url = String.Format("http://update.hicloud.com:8180/TDS/data/files/p3/s15/G{0}/g{1}/v{2}/f{3}/full/changelog.xml", g_big_start_thread1, g_small_start_thread1, v, f);
-                                    Task<bool> wu = check_url_allow(url);    
+                                    string url = String.Format(FFConsts.URL_FORMAT_FOR_PHONE, g_big_start_thread1, g_small_start_thread1, v, f);
+                                    Task<bool> urlCheck = check_url_allow(url);    
                                     // Each worker blocks on its own request, so the number of
                                     // concurrent requests equals the number of live workers.
-                                    wu.Wait();
+                                    urlCheck.Wait();
 
-                                    if (wu.Result) { add_found_firmware(url, g_big_start_thread1, g_small_start_thread1, v, f); }
+                                    if (urlCheck.Result) { add_found_firmware(url, g_big_start_thread1, g_small_start_thread1, v, f); }
                                 }
 
                                 v++;
@@ -195,7 +195,7 @@ namespace FirmwareFinderRewrite
                             }));
                         })) { IsBackground = true };
 
-                        thread.Name = String.Format("G: {0}, g: {1}", g_big_start_thread + "-" + g_big_end_thread, g_small_start_thread + "-" + g_small_end_thread);
+                        thread.Name = String.Format(FFConsts.CURRENT_SEARCH_VAULE_FORMAT, g_big_start_thread + "-" + g_big_end_thread, g_small_start_thread + "-" + g_small_end_thread);
                         this.threadList.Add(thread);
                     }
 
@@ -229,10 +229,10 @@ namespace FirmwareFinderRewrite
                 foreach (string element in valuesList)
                 {
                     string[] _values = element.Split('|');
-                    string[] f_values = _values[3].Split('-');
+                    string[] v_pair = _values[3].Split('-');
 
-                    if (v_f_min > int.Parse(f_values[0])) { v_f_min = int.Parse(f_values[0]); }
-                    if (v_f_max < int.Parse(f_values[1])) { v_f_max = int.Parse(f_values[1]); }
+                    if (v_f_min > int.Parse(v_pair[0])) { v_f_min = int.Parse(v_pair[0]); }
+                    if (v_f_max < int.Parse(v_pair[1])) { v_f_max = int.Parse(v_pair[1]); }
                 }
             }
 
@@ -267,21 +267,21 @@ namespace FirmwareFinderRewrite
 
                 string[] split = element.Split('|');
 
-                string[] temp = split[2].Split('-');
-                string[] temp1 = split[3].Split('-');
-                string[] temp_f = split[4].Split('-');
+                string[] g_small_pair = split[2].Split('-');
+                string[] v_pair = split[3].Split('-');
+                string[] f_pair = split[4].Split('-');
 
                 // G-span factor: 1 when the g field is a single value, otherwise the count of values
                 // from start to end. For example, "3-7" gives 5.
                 int itterations = 1;
 
-                if (!temp[0].Equals(temp[1])) { itterations = int.Parse(temp[1]) - int.Parse(temp[0]) + 1; }
+                if (!g_small_pair[0].Equals(g_small_pair[1])) { itterations = int.Parse(g_small_pair[1]) - int.Parse(g_small_pair[0]) + 1; }
 
                 // The estimate is the G-span factor times f_end times the count of v values from
                 // v_start to the last slice end. For example, g span 5, f end 10, v start 300 and
                 // slice end 499 give 5 * 10 * 200 = 10000. It accumulates across entries and becomes
                 // the progress bar maximum.
-                maxItterations += itterations *   (int.Parse(temp_f[1]) * (range.getLastRangeInt(range.rangeList.Count - 1) - int.Parse(temp1[0]) + 1));
+                maxItterations += itterations *   (int.Parse(f_pair[1]) * (range.getLastRangeInt(range.rangeList.Count - 1) - int.Parse(v_pair[0]) + 1));
 
                 Logger.i("Max itteration : " + maxItterations.ToString());
                 Program.mainForm.search_progressbar.Invoke(new Action(() => 
@@ -314,16 +314,10 @@ namespace FirmwareFinderRewrite
 
                         for (int t_c = 0; t_c <= this.threadsCount - 1; t_c++)
                         {
-                            int t_c1 = t_c;
-
-                            int g_big_start_thread1 = g_big_start;
-
-                            int g_small_start_thread1 = g_small_start_thread;
-
                             // The thread name records the G and g pair. thread_controller shows it
                             // as the current search value.
-                            ThreadHolder threadHolder = new ThreadHolder(String.Format("G: {0}, g: {1}", g_big_start, g_small_start_thread),
-                                skip_knwon_v_f, known_v_list, values, range, t_c1, g_big_start_thread1, g_small_start_thread1);
+                            ThreadHolder threadHolder = new ThreadHolder(String.Format(FFConsts.CURRENT_SEARCH_VAULE_FORMAT, g_big_start, g_small_start_thread),
+                                skip_knwon_v_f, known_v_list, values, range, t_c, g_big_start, g_small_start_thread);
                             threadHolderList.Add(threadHolder);
                         }
 
@@ -381,11 +375,11 @@ namespace FirmwareFinderRewrite
 
                         try
                         {
-                            string url = String.Format("http://update.hicloud.com:8180/TDS/data/files/p3/s15/G{0}/g{1}/v{2}/f{3}/full/changelog.xml", g_big_start_thread, g_small_start_thread, v, f);
-                            Task<bool> wu = check_url_allow(url);
-                            wu.Wait();
+                            string url = String.Format(FFConsts.URL_FORMAT_FOR_PHONE, g_big_start_thread, g_small_start_thread, v, f);
+                            Task<bool> urlCheck = check_url_allow(url);
+                            urlCheck.Wait();
 
-                            if (wu.Result) { add_found_firmware(url, g_big_start_thread, g_small_start_thread, v, f); }
+                            if (urlCheck.Result) { add_found_firmware(url, g_big_start_thread, g_small_start_thread, v, f); }
                         }
                         catch (Exception ex)
                         {
@@ -472,7 +466,7 @@ namespace FirmwareFinderRewrite
                             {
                                 Logger.e(e.Message);
                             }
-                            Thread.Sleep(50);
+                            Thread.Sleep(FFConsts.THREAD_SLEEP);
                         }
                     }
                     try
@@ -528,7 +522,7 @@ namespace FirmwareFinderRewrite
             foreach (Thread thread in this.threadList)
             {
                 thread.Start();
-                Thread.Sleep(50);
+                Thread.Sleep(FFConsts.START_THREAD_SLEEP);
             }
             current_search_value_change = threadList[0].Name;
 
