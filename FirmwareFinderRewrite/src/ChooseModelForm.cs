@@ -264,15 +264,13 @@ namespace FirmwareFinderRewrite
                     {
                         // Each known folder is expected as "model/…" segments; only the first
                         // segment names the model shown in the list.
-                        var f = folder.Split('/');
-                        models.Add(f[0]);
+                        models.Add(folder.Split('/')[0]);
                     }
                 }
 
                 // Several folders share one model name, so duplicates are dropped before adding,
                 // keeping one list entry per model.
-                var ms = models.ToArray().Distinct().ToArray();
-                foreach (var model in ms)
+                foreach (var model in models.Distinct())
                 {
                     // Items are added one Invoke per model because list boxes may only be touched
                     // on the UI thread.
@@ -296,17 +294,8 @@ namespace FirmwareFinderRewrite
                 modelsList = Utils.GetKnownFolders();
                 if (modelsList == null)
                     return;
-                var models = new System.Collections.Generic.List<string>();
-                foreach (var folder in modelsList)
-                {
-                    if (folder != "")
-                    {
-                        var f = folder.Split('/');
-                        models.Add(f[0]);
-                    }
-                }
-                // Passes the full folder paths, not the collected model names, because each queued
-                // entry needs the second and third path segments.
+                // Passes the full folder paths, not model names, because each queued entry needs
+                // the second and third path segments.
                 SendModelToManager(modelForLoad, modelsList);
             })
             { IsBackground = true };
@@ -331,16 +320,16 @@ namespace FirmwareFinderRewrite
                             var words = m.Split('/');
                             Program.mainForm.manage_search_checkedlistbox.Invoke(new Action(() =>
                             {
-                                var l = false;
+                                var queued = false;
                                 foreach (var item in Program.mainForm.manage_search_checkedlistbox.Items)
                                 {
                                     // Skips a folder whose second segment already appears in a
                                     // queued entry, so pressing the button twice adds no
                                     // duplicates.
                                     if (item.ToString().Contains(words[1] + "-" + words[1]))
-                                        l = true;
+                                        queued = true;
                                 }
-                                if (!l)
+                                if (!queued)
                                     Program.mainForm.manage_search_checkedlistbox.Items.Add(
                                         $"{words[0]}|{words[1]}-{words[1]}|{words[2]}-{words[2]}|{minV}-{maxV}|{minF}-{maxF}");
                             }));
@@ -363,8 +352,8 @@ namespace FirmwareFinderRewrite
         /// </summary>
         private bool ReadOverrideValues(out int minV, out int maxV, out int minF, out int maxF)
         {
-            minV = this.maxV - 5000;
-            maxV = this.maxV + 1500;
+            minV = this.maxV - FFConsts.FF_MIN_V_VALUE_PERIOD;
+            maxV = this.maxV + FFConsts.FF_MAX_V_VALUE_PERIOD;
             minF = 1;
             maxF = 4;
             try
