@@ -139,8 +139,8 @@ namespace FirmwareFinderRewrite
                 long len;
                 // The HEAD response gives the total size used to split ranges; a missing length
                 // gives -1, and such a file cannot be split.
-                using (var firmwareLink = (HttpWebResponse)req.GetResponse())
-                    len = firmwareLink.ContentLength;
+                using (var response = (HttpWebResponse)req.GetResponse())
+                    len = response.ContentLength;
                 if (len < 0)
                 {
                     MessageBox.Show("The server gives no file size");
@@ -218,7 +218,7 @@ namespace FirmwareFinderRewrite
                         httpWebRequest.AddRange(range.GetFirstRangeInt(diap_i),range.GetLastRangeInt(diap_i));
                         // Closing the response hands the connection on to the next range; left
                         // open, only the first two ranges of a host are ever fetched.
-                        using (var str = httpWebRequest.GetResponse().GetResponseStream())
+                        using (var stream = httpWebRequest.GetResponse().GetResponseStream())
                         // FileShare.ReadWrite lets all range threads hold the same file open at
                         // once; each writes only at its own offset.
                         using (var fs = new FileStream(downloadPath + "\\" + GetFilename(firmwareLink),FileMode.OpenOrCreate, FileAccess.Write,FileShare.ReadWrite))
@@ -226,7 +226,7 @@ namespace FirmwareFinderRewrite
                             // Seeking to the start of the range places this part correctly no
                             // matter which thread finishes first.
                             fs.Seek(range.GetFirstRangeInt(diap_i), SeekOrigin.Begin);
-                            while ((bytesRead = str.Read(buffer, 0, stock_buffer)) != 0)
+                            while ((bytesRead = stream.Read(buffer, 0, stock_buffer)) != 0)
                             {
                                 fs.Write(buffer, 0, bytesRead);
                             }
@@ -244,30 +244,30 @@ namespace FirmwareFinderRewrite
 
             foreach (var thread in threads)
                 thread.Start();
-            var flag = true;
+            var waiting = true;
             // Polls every 50 ms until no range thread is alive; this runs on the worker thread, so
             // the message box appears from it.
-            while (flag)
+            while (waiting)
             {
-                var c = 0;
+                var aliveCount = 0;
                 try
                 {
                     foreach (var thread in threads)
                         if (thread.IsAlive)
-                            c++;
+                            aliveCount++;
                 }
                 catch (Exception ee)
                 {
-                    // On a counting error c is -1, not 0, so polling continues.
-                    c = -1;
+                    // On a counting error aliveCount is -1, not 0, so polling continues.
+                    aliveCount = -1;
                     Logger.e(ee.Message);
                 }
-                if (c == 0)
+                if (aliveCount == 0)
                 {
                     MessageBox.Show(failed ? "Download failed" : "Download ended");
-                    flag = false;
+                    waiting = false;
                 }
-                Thread.Sleep(50);
+                Thread.Sleep(FFConsts.THREAD_SLEEP);
             }
         }
 

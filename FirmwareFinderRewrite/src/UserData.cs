@@ -14,11 +14,11 @@ namespace FirmwareFinderRewrite
         public static void LoadModelsList()
         {
              
-                using (StreamReader tlzdReader = new StreamReader(Utils.GetWebClient().OpenRead(FFConsts.CALNOZA_MODEL_LIST)))
+                using (StreamReader reader = new StreamReader(Utils.GetWebClient().OpenRead(FFConsts.CALNOZA_MODEL_LIST)))
                 {
-                    while (!tlzdReader.EndOfStream)
-                        modelsList.Add(tlzdReader.ReadLine());
-                    tlzdReader.Close();
+                    while (!reader.EndOfStream)
+                        modelsList.Add(reader.ReadLine());
+                    reader.Close();
                 }
         }
     }

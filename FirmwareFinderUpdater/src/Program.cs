@@ -64,12 +64,12 @@ namespace FirmwareFinderUpdater {
 
         public static bool unpack_zip_package(string version) {
             try {
-                using (var ZipFile = new ZipArchive(new FileStream(@"./" + version + ".zip", FileMode.Open))) {
+                using (var zipArchive = new ZipArchive(new FileStream(@"./" + version + ".zip", FileMode.Open))) {
                     string basePath = Path.GetFullPath(@"./");
                     if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString())) {
                         basePath += Path.DirectorySeparatorChar;
                     }
-                    foreach (var entry in ZipFile.Entries) {
+                    foreach (var entry in zipArchive.Entries) {
                         string completeFileName = Path.GetFullPath(Path.Combine(basePath, entry.FullName));
                         if (!completeFileName.StartsWith(basePath, StringComparison.OrdinalIgnoreCase)) {
                             continue;
