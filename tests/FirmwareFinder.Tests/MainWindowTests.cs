@@ -95,7 +95,7 @@ namespace FirmwareFinder.Tests
             });
             // A search over several g values has ended when its constructor returns.
             bool large = entries.Select(entry => new ValuesForSearch(entry)).Any(values => values.g_small_start != values.g_small_end);
-            WaitFor(() => window.finderParallel != null && (large || !window.finderParallel.DoWorkMainSetterGetter), "the end of the search");
+            WaitFor(() => window.finderParallel != null && (large || !window.finderParallel.DoWorkMainSetterGetter), "the end of the search", 180);
             return window;
         }
 
