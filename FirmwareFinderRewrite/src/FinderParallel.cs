@@ -265,23 +265,17 @@ namespace FirmwareFinderRewrite
 
                 range = new Range(values.v_start, values.v_end, threadsCount);
 
-                string[] split = element.Split('|');
-
-                string[] g_small_pair = split[2].Split('-');
-                string[] v_pair = split[3].Split('-');
-                string[] f_pair = split[4].Split('-');
-
                 // G-span factor: 1 when the g field is a single value, otherwise the count of values
                 // from start to end. For example, "3-7" gives 5.
                 int itterations = 1;
 
-                if (!g_small_pair[0].Equals(g_small_pair[1])) { itterations = int.Parse(g_small_pair[1]) - int.Parse(g_small_pair[0]) + 1; }
+                if (values.g_small_start != values.g_small_end) { itterations = values.g_small_end - values.g_small_start + 1; }
 
                 // The estimate is the G-span factor times f_end times the count of v values from
                 // v_start to the last slice end. For example, g span 5, f end 10, v start 300 and
                 // slice end 499 give 5 * 10 * 200 = 10000. It accumulates across entries and becomes
                 // the progress bar maximum.
-                maxItterations += itterations *   (int.Parse(f_pair[1]) * (range.getLastRangeInt(range.rangeList.Count - 1) - int.Parse(v_pair[0]) + 1));
+                maxItterations += itterations *   (values.f_end * (range.getLastRangeInt(range.rangeList.Count - 1) - values.v_start + 1));
 
                 Logger.i("Max itteration : " + maxItterations.ToString());
                 Program.mainForm.search_progressbar.Invoke(new Action(() => 
